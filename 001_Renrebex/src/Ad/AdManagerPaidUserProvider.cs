@@ -1,0 +1,7 @@
+namespace Ad
+{
+  public interface AdManagerPaidUserProvider
+  {
+    bool IsPaidUser { get; }
+  }
+}

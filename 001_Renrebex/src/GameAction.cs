@@ -1,0 +1,22 @@
+public enum GameAction
+{
+  Close,
+  BackButton,
+  OpenMenu,
+  OpenPreferences,
+  OpenLevelTree,
+  OpenMiniGame,
+  OpenTestScene,
+  OpenCompletedDialog,
+  StartLevel,
+  LevelButton,
+  LevelTreeInfo,
+  LevelTreeInfoEula,
+  LevelTreeInfoPrivacy,
+  LevelTreeInfoRenrebex,
+  LevelTreeInfoOthers,
+  NativeDevelSettings,
+  OpenGameWall,
+  DisableAds,
+  None,
+}

@@ -1,0 +1,16 @@
+using Renrebex.MiniGame.ItemsPool;
+
+
+namespace Renrebex.MiniGame.DiscSlide
+{
+	public class MariachiCostumePool : MiniGamePool
+	{
+		protected override int PoolSize
+		{
+			get
+			{
+				return 20;
+			}
+		}
+	}
+}

@@ -1,0 +1,9 @@
+using Renrebex.MiniGameTemplate;
+
+namespace Renrebex.MiniGame.DiscSlide
+{
+    public class UIController : MinigameGUI
+    {
+
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Renrebex.Sdk
+{
+    public interface IBannerPlugin
+    {
+        void Show();
+        void Hide();
+    }
+}
