@@ -19,4 +19,6 @@ public enum GameAction
   OpenGameWall,
   DisableAds,
   None,
+  StartTutorial,
+  StartMiniGame,
 }

@@ -1,7 +1,3 @@
-using Com.Renrebex.Funfair.Image;
-using MiniGameTemplateW.Game.Scripts;
-using Renrebex.Ad;
-using Renrebex.Analytics;
 using Renrebex.MiniGame;
 using Renrebex.MiniGameTemplate.GameState.DialogState;
 using Renrebex.MiniGameTemplate.Input.Touch;

@@ -1,4 +1,3 @@
-using Renrebex.Analytics;
 using Renrebex.MiniGame;
 using Renrebex.MiniGameTemplate.GameState;
 

@@ -1,6 +1,5 @@
 using Renrebex.MiniGameTemplate.GameState;
 using Renrebex.Util;
-using Renrebex.Sdk.NativeInterface;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;

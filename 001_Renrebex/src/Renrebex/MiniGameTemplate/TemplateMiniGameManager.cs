@@ -1,6 +1,4 @@
 using Renrebex.Logic;
-using Renrebex.Logic.Scheduler;
-using Renrebex.Logic.Scheduler.Entities;
 using Renrebex.MiniGame;
 using Renrebex.Util;
 using SimpleJSON;

@@ -1,6 +1,4 @@
 using Renrebex.Logic;
-using Renrebex.Logic.StateManager;
-using Renrebex.Service;
 using Renrebex.Util;
 using System;
 

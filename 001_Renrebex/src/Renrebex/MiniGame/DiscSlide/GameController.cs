@@ -1,15 +1,9 @@
-using Renrebex.MiniGame.FreezeFood;
 using Renrebex.MiniGameTemplate;
 using Renrebex.MiniGameTemplate.GameState;
 using System.Collections.Generic;
 using UnityEngine;
-using FreezeFood.Tutorial;
 using Renrebex.Util;
 using Renrebex.MiniGameTemplate.UI.Controller;
-using Renrebex.MiniGameBase.Tutorial;
-using Renrebex.MiniGame.BaseMiniGame;
-using Renrebex.MiniGame.DiscSlide.Logic;
-using Spine.Unity;
 
 namespace Renrebex.MiniGame.DiscSlide
 {
@@ -222,8 +216,8 @@ namespace Renrebex.MiniGame.DiscSlide
 			LevelsManager = Main.Instance.LevelsManager;
 			LevelsController = LevelsManager.LevelsController;
 
-			PogRadius = pogPrefab.transform.localScale.x * pogPrefab.ObjectCollider.radius;
-			PickupRadius = pickupPrefab.transform.localScale.x * pickupPrefab.ObjectCollider.radius;
+			PogRadius = pogPrefab.transform.localScale.x * ((CircleCollider2D)pogPrefab.ObjectCollider).radius;
+			PickupRadius = pickupPrefab.transform.localScale.x * ((CircleCollider2D)pickupPrefab.ObjectCollider).radius;
 			
 			InitializeAdditionalPrefabs();
 		}
@@ -393,7 +387,7 @@ namespace Renrebex.MiniGame.DiscSlide
 
 			foreach (var pog in PogsPool.SpawnedItems)
 			{
-				pog.SetSimulating(simulating);
+				((PogController)pog).SetSimulating(simulating);
 			}
 		}
 		

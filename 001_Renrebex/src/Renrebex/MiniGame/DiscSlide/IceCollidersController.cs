@@ -1,4 +1,3 @@
-using Renrebex.MiniGame.BaseMiniGame;
 using UnityEngine;
 
 namespace Renrebex.MiniGame.DiscSlide

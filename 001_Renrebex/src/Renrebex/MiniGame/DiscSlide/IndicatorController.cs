@@ -1,5 +1,4 @@
 using Renrebex.MiniGame;
-using Renrebex.MiniGame.BaseMiniGame;
 using UnityEngine;
 
 namespace Renrebex.MiniGame.DiscSlide

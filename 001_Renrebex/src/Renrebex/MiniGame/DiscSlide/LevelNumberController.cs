@@ -45,7 +45,7 @@ namespace Renrebex.MiniGame.DiscSlide
 			UpdateLevelText();
 
 			if (GameController.Instance.PlayerController.TutorialCompleted &&
-				GameController.Instance.LevelTransitionType != LevelTransitionType.None &&
+				GameController.Instance.LevelTransitionType != LevelTransition.NoTransition &&
 				GameController.Instance.LevelsController.CurrentLevel > 1)
 			{
 				ShowCurrentLevel();

@@ -6,6 +6,7 @@ namespace Renrebex.MiniGame.DiscSlide {
   public enum LevelTransition {
     Animation,
     LevelTree,
-    CompletedDialog
+    CompletedDialog,
+    NoTransition
   }
 }

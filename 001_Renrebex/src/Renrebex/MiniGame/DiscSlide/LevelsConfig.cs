@@ -35,8 +35,8 @@ namespace Renrebex.MiniGame.DiscSlide
         private List<LevelData> KillerLevels = new List<LevelData>();
         private List<LevelData> KillerLevelsPool = new List<LevelData>();
         /// <summary>
-        /// Start slot for the killer insertion loop; afterwards it holds the slot of the last
-        /// killer level inserted. The initial 4 makes the fifth generated entry the first killer
+        /// Start slot for the killer insertion loop; afterwards it holds the slot for the next
+        /// killer level. The initial 4 makes the fifth generated entry the first killer
         /// level.
         /// </summary>
         private int LastKillerLevelIndex = 4;
@@ -162,7 +162,7 @@ namespace Renrebex.MiniGame.DiscSlide
                 // Insert shifts later entries and grows Count, so the loop keeps placing a killer
                 // level every fifth slot up to the new end.
                 InfiniteListOfLevels.Insert(i, killerLevelData);
-                LastKillerLevelIndex = i;
+                LastKillerLevelIndex = i + 5;
             }
 
             // With 30 authored levels, index 32 becomes InfiniteListOfLevels[2].

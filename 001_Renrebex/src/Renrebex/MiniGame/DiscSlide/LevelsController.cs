@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Renrebex.MiniGameTemplate;
+using Renrebex.MiniGameTemplate.UI.Controller;
 
 
 namespace Renrebex.MiniGame.DiscSlide

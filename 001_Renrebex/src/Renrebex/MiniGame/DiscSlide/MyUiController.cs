@@ -145,7 +145,7 @@ namespace Renrebex.MiniGame.DiscSlide
         {
             if(GameController.Instance.PlayerController.TutorialCompleted)
             {
-                if (GameController.Instance.LevelTransitionType == LevelTransitionType.Normal
+                if (GameController.Instance.LevelTransitionType == LevelTransition.Animation
                 || GameController.Instance.LevelsController.CurrentPlayingLevel <= 1)
                 {
                     LevelNumberController.LevelDone();

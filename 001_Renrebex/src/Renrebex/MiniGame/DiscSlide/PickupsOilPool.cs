@@ -1,6 +1,5 @@
 using Renrebex.MiniGame.ItemsPool;
 using UnityEngine;
-using Renrebex.MiniGame.Utility;
 
 
 namespace Renrebex.MiniGame.DiscSlide

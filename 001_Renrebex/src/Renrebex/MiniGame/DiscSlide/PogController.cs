@@ -1,5 +1,4 @@
 using UnityEngine;
-using Utility.Unity;
 using Renrebex.Util;
 using System.Collections.Generic;
 

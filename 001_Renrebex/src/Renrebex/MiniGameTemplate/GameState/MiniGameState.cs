@@ -76,7 +76,7 @@ namespace Renrebex.MiniGameTemplate.GameState
                 }
                 case GameAction.OpenLevelTree:
                 {
-                    ChangeState(GameStateManager.LevelTreeState);
+                    ChangeState(GameStateManager.LevelTreeState, data);
                     break;
                 }
                 case GameAction.OpenCompletedDialog:

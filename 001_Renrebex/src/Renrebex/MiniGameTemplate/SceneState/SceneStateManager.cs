@@ -8,7 +8,7 @@
  */
 using Renrebex.MiniGameTemplate.GameState;
 using Renrebex.MiniGameTemplate.SceneState;
-using Renrebex.MiniGameTemplate.StateManagement;
+using StateManagement;
 
 namespace Renrebex.MiniGameTemplate.SceneState
 {

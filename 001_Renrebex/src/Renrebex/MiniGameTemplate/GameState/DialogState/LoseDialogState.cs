@@ -61,7 +61,7 @@ namespace Renrebex.MiniGameTemplate.GameState.DialogState {
 						// If the video can't be shown, the game resumes and then ends; if it is
 						// shown, nothing more happens here. Offline, the no-internet dialog shows
 						// and the game ends without a ResumeGame action.
-						if (!Main.Instance.AdManager.ShowRewardedVideo(Renrebex.Ad.Ad.RewardType.MOVE)) {
+						if (!Main.Instance.AdManager.ShowRewardedVideo(Ad.RewardType.MOVE)) {
 							Main.Instance.MiniGameStateManager.FireAction(Renrebex.MiniGame.State.GameState.MiniGameAction.ResumeGame, Main.Instance.MiniGameStateManager.MiniGamePlayState);
 							GameOver();
 						}

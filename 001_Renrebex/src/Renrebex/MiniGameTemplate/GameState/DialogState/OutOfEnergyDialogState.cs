@@ -69,7 +69,7 @@ namespace Renrebex.MiniGameTemplate.GameState.DialogState {
 					// closes first, and if the video isn't shown the level tree opens.
 					if (Main.Instance.O7VesselInterface.Application.IsOnline()) {
 						ChangeState();
-						bool hasWatched = Main.Instance.AdManager.ShowRewardedVideo(Renrebex.Ad.Ad.RewardType.HEART);
+						bool hasWatched = Main.Instance.AdManager.ShowRewardedVideo(Ad.RewardType.HEART);
 						if (!hasWatched) {
 							Main.Instance.GameStateManager.FireAction(GameAction.OpenLevelTree);
 						}

@@ -33,6 +33,9 @@ namespace Renrebex.MiniGameTemplate.UI.Controller
         [SerializeField]
         private Toggle ShowDebugInGame;
 
+        [SerializeField]
+        private Text DebugText;
+
         private O7Log.LogLevel[] LogLevels;
         private string[] LogLevelsLabels;
         private static O7Log.LogLevel DefaultLogLevel = O7Log.LogLevel.DEBUG;
@@ -43,6 +46,12 @@ namespace Renrebex.MiniGameTemplate.UI.Controller
         {
             get { return UserPrefs.GetBool("minigametemplate.showDebugInGame", false); }
             set { UserPrefs.SetBool("minigametemplate.showDebugInGame", value); }
+        }
+
+        public static bool BonusMovesEnabled
+        {
+            get { return UserPrefs.GetBool(UserPrefsKeys.BonusMovesEnabled, true); }
+            set { UserPrefs.SetBool(UserPrefsKeys.BonusMovesEnabled, value); }
         }
         #endregion
 
@@ -61,6 +70,18 @@ namespace Renrebex.MiniGameTemplate.UI.Controller
         public void OnReset()
         {
 
+        }
+
+        /// <summary>
+        /// Shows the current level, the moves left and the dynamic difficulty values of the game.
+        /// </summary>
+        public void RefreshText()
+        {
+            GameController game = GameController.Instance;
+            DebugText.text = "Level: " + game.LevelsController.CurrentLevel
+                + "\nMoves left: " + game.PlayerController.MovesLeft
+                + "\nMoves modifier: " + game.LevelsController.MovesModifier
+                + "\nLost count: " + game.PlayerController.LostCount;
         }
 
         /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine.EventSystems;
-using UnityEngine.Serialization;
 
 namespace Renrebex.MiniGameTemplate.UI.LevelTree
 {

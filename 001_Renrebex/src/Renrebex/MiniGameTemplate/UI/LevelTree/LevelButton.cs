@@ -77,7 +77,7 @@ namespace Renrebex.MiniGameTemplate.UI.LevelTree
             ButtonImage.SpriteName = GetButtonSpriteName(CurrentLevelButtonState);
             
             var levelData = Main.Instance.LevelsManager.LevelsConfig.GetLevelDataRepeatLast(level - 1);
-            if (levelData.LevelIcon == LevelsConfig.LevelIcon.LevelNumber)
+            if (levelData.LevelIcon == Renrebex.MiniGame.DiscSlide.LevelIcon.NONE)
             {
                 SetSpecial(false);
 	            LevelText.gameObject.SetActive(true);

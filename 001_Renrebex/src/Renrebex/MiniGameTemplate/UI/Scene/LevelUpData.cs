@@ -2,7 +2,6 @@ using UnityEngine;
 using Renrebex.UI;
 using Renrebex.MiniGameTemplate.UI;
 using Renrebex.MiniGameTemplate.GameState;
-using Renrebex.MiniGameTemplate.Scenes;
 
 namespace Renrebex.MiniGameTemplate.UI.Scene
 {

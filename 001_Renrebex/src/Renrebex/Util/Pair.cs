@@ -1,0 +1,17 @@
+/*
+ * Holds two values of any types together, First and Second.
+ */
+namespace Renrebex.Util {
+
+  public class Pair<TFirst, TSecond> {
+
+    public Pair(TFirst first, TSecond second) {
+      First = first;
+      Second = second;
+    }
+
+    public TFirst First { get; set; }
+
+    public TSecond Second { get; set; }
+  }
+}
