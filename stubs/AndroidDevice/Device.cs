@@ -2,10 +2,11 @@
  * Android device stand-in for the app's Java activity, the one the SDK's Android plugins call
  * through AndroidPluginManager. Install registers it with the engine as the current activity of
  * com.unity3d.player.UnityPlayer. Each public method with a Java-style name answers the Java
- * method of that name. The activity keeps the user-state JSON, says whether the device is online,
- * has a rewarded video loaded, and records banners, news, settings, rate prompts, reminders and
- * leaderboard scores. Billing answers unpaid; only a test may set PayingUser. Answers to the game
- * go through UnitySendMessageQueue, so they arrive on a later frame.
+ * method of that name. The activity keeps the user-state JSON, says whether the device is online
+ * and whether music and sound are on, has a rewarded video loaded, and records banners, news,
+ * settings, rate prompts, reminders and leaderboard scores. Billing answers unpaid; only a test
+ * may set PayingUser. Answers to the game go through UnitySendMessageQueue, so they arrive on a
+ * later frame.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -27,6 +28,8 @@ namespace AndroidDevice
 
         public bool Online { get; set; }
         public bool PayingUser { get; set; }
+        public bool MusicEnabled { get; set; }
+        public bool SfxEnabled { get; set; }
         public string UserState { get; private set; }
 
         public int SplashProgress { get; private set; }
@@ -43,6 +46,8 @@ namespace AndroidDevice
         private Device()
         {
             Online = true;
+            MusicEnabled = true;
+            SfxEnabled = true;
             Reminders = new List<Reminder>();
             LeaderboardScores = new List<long>();
         }
@@ -101,12 +106,12 @@ namespace AndroidDevice
 
         public bool getMusicEnabled()
         {
-            return true;
+            return MusicEnabled;
         }
 
         public bool getSfxEnabled()
         {
-            return true;
+            return SfxEnabled;
         }
 
         public void submitLeaderboardScore(long userScore)

@@ -20,7 +20,7 @@ namespace Renrebex.Tests
         [InlineData(RuntimePlatform.WindowsEditor)]
         public void UserStateCommitsAndSyncsThroughThePlatformStore(RuntimePlatform platform)
         {
-            Main main = TestGame.Boot(platform);
+            Main main = TestGame.Boot(null, platform);
             UserState state = main.UserState;
             Assert.True(state.EnableAds);
             Assert.Equal(1, state.Level);

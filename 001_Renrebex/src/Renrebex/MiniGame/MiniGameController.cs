@@ -1,8 +1,9 @@
 /*
  * Base of a mini-game's controller, the scene object that runs the game for the mini-game state
  * manager. On Awake it registers with that manager; the manager's states then start the game when
- * play is entered, pause and resume it, and end it on game over. A start opens the tutorial phase,
- * which the game ends with TriggerEndTutorial to begin the game proper. While started, the engine's
+ * play is entered, pause and resume it, and end it on game over. A start plays the game's music
+ * and opens the tutorial phase, which the game ends with TriggerEndTutorial to begin the game
+ * proper. While started, the engine's
  * updates reach the game unless it is paused, or also when paused if CanUpdateWhenPaused is set.
  * TriggerGameOver asks the manager for game over after a delay.
  */
@@ -104,6 +105,7 @@ namespace Renrebex.MiniGame
             GamePaused = false;
             IsTutorialPhase = true;
 
+            MainAudioPlayer.PlayBackgroundMusic(BackgroudMusicAudioClip());
             SetupGui();
             OnGameTutorialStart();
         }
