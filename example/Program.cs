@@ -33,7 +33,9 @@ namespace Renrebex.Example
                     new GameObject("Main").AddComponent<Main>();
                 }
             };
-            new GameObject("StartUpController").AddComponent<StartUpController>();
+            GameObject startUp = new GameObject("StartUpController");
+            startUp.tag = "Startup";
+            startUp.AddComponent<StartUpController>();
 
             ConcurrentQueue<string> input = new ConcurrentQueue<string>();
             new Thread(() =>
@@ -47,17 +49,16 @@ namespace Renrebex.Example
             }) { IsBackground = true }.Start();
 
             int printed = 0;
-            while (!EngineHost.QuitRequested)
+            string command = null;
+            while (command != "quit" && !EngineHost.QuitRequested)
             {
-                string command;
-                while (input.TryDequeue(out command))
+                while (input.TryDequeue(out command) && command != "quit")
                 {
                     switch (command)
                     {
                         case "back": EngineHost.PressKey(KeyCode.Escape); break;
                         case "pause": EngineHost.SetApplicationPause(true); break;
                         case "resume": EngineHost.SetApplicationPause(false); break;
-                        case "quit": return;
                     }
                 }
 

@@ -4,7 +4,8 @@
  * com.unity3d.player.UnityPlayer. Each public method with a Java-style name answers the Java
  * method of that name. The activity keeps the user-state JSON, says whether the device is online
  * and whether music and sound are on, has a rewarded video loaded, and records banners, news,
- * settings, rate prompts, reminders and leaderboard scores. Billing answers unpaid; only a test
+ * settings, rate prompts, reminders and leaderboard scores, and logs the splash progress and the
+ * reminders as the device's log would show them. Billing answers unpaid; only a test
  * may set PayingUser. Answers to the game go through UnitySendMessageQueue, so they arrive on a
  * later frame.
  */
@@ -74,11 +75,16 @@ namespace AndroidDevice
 
         public void setSplashViewProgress(int progress)
         {
+            if (progress != SplashProgress)
+            {
+                Debug.Log("AndroidDevice: splash progress " + progress + "%");
+            }
             SplashProgress = progress;
         }
 
         public void onGameLoaded()
         {
+            Debug.Log("AndroidDevice: splash hidden");
             SplashHidden = true;
         }
         #endregion
@@ -158,6 +164,7 @@ namespace AndroidDevice
 
         public void addReminder(string reminderText, long reminderFireTimeSecs)
         {
+            Debug.Log("AndroidDevice: reminder in " + reminderFireTimeSecs + " s: " + reminderText);
             Reminders.Add(new Reminder { Text = reminderText, FireTimeSecs = reminderFireTimeSecs });
         }
 

@@ -1,12 +1,16 @@
 /*
  * Starts the game in a test the way the engine does: the engine stand-in is reset, the Android
- * device stand-in is installed, the build scenes are set, and Main is added to a GameObject of the
- * main scene. A few frames then let the game state manager enter its first state. Scenes load
- * empty, so a test builds a scene's objects with OnSceneLoad, as the scene file holds them.
+ * device stand-in is installed on Android, the build scenes are set, and Main is created as the
+ * main scene holds it. A few frames then let the game state manager enter its first state. Scenes load
+ * empty, so a test builds a scene's objects with OnSceneLoad, as the scene file holds them, and
+ * sets their serialized fields with Set.
  */
 using System;
+using System.IO;
+using System.Reflection;
 using Renrebex.MiniGameTemplate;
 using Renrebex.MiniGameTemplate.GameState;
+using StateManagement;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
@@ -20,6 +24,10 @@ namespace Renrebex.Tests
 
         public static AndroidDevice.Device Device { get; private set; }
 
+        // The saved prefs of one test run, apart from any other run on the machine.
+        private static readonly string PersistentDataPath =
+            Path.Combine(Path.GetTempPath(), "renrebex-tests", Environment.ProcessId.ToString());
+
         /// <summary>
         /// Resets the engine and the device, runs the setup (scene builders, resources, saved
         /// values), then starts Main on the given platform.
@@ -27,16 +35,19 @@ namespace Renrebex.Tests
         public static Main Boot(Action setup = null, RuntimePlatform platform = RuntimePlatform.Android)
         {
             EngineHost.Reset();
+            EngineHost.PersistentDataPath = PersistentDataPath;
             EngineHost.Platform = platform;
             EngineHost.SetBuildScenes(BuildScenes);
-            Device = AndroidDevice.Device.Install();
+            Device = platform == RuntimePlatform.Android ? AndroidDevice.Device.Install() : null;
             MgtGameStateManager.BlockUpdatesOnStart = false;
+            // A change an earlier test left waiting for its level must not hold up this one.
+            typeof(StateManager).GetField("ChangingStateManagers", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
             if (setup != null)
             {
                 setup();
             }
 
-            Main main = new GameObject("Main").AddComponent<Main>();
+            Main main = MainScene.BuildMain();
             EngineHost.RunFrames(3);
             return main;
         }
@@ -53,6 +64,23 @@ namespace Renrebex.Tests
                     build();
                 }
             };
+        }
+
+        /// <summary>
+        /// Sets a serialized field by name, as the scene or prefab file sets it.
+        /// </summary>
+        public static T Set<T>(T target, string field, object value)
+        {
+            for (Type type = target.GetType(); type != null; type = type.BaseType)
+            {
+                FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                if (info != null)
+                {
+                    info.SetValue(target, value);
+                    return target;
+                }
+            }
+            throw new MissingFieldException(target.GetType().Name, field);
         }
     }
 }

@@ -5,8 +5,12 @@
  * event. A change to no state ends in ToNullState. Actions go to the current state, at most one per
  * manager in each update and none while a change runs. The static StateManager sums up all managers
  * for input code and clears the per-update flags in AfterUpdate, which Main calls from LateUpdate.
+ * With debug logging on, each manager logs every state it changes to under its Tag.
  */
 namespace StateManagement {
+
+  using Renrebex.Util;
+  using UnityEngine;
 
   /// <summary>
   /// Handler of the state events. Enter events pass the previous state, exit events the next one,
@@ -260,6 +264,10 @@ namespace StateManagement {
           CurrentState = nextState;
           NextState = null;
           StateChanging = false;
+        }
+
+        if (O7Log.DebugEnabled) {
+          Debug.Log(Tag + ": " + (nextState == null ? "no state" : nextState.GetType().Name));
         }
 
         if (nextState == null) {

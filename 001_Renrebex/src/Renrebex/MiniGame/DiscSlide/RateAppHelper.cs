@@ -36,7 +36,8 @@ namespace Renrebex.MiniGame.DiscSlide
                 }
                 else
                 {
-                    return false;
+                    // The last threshold moves the next one out of reach, so it shows once too.
+                    PlayerPrefs.SetInt("discslide.rateAppLevel", int.MaxValue);
                 }
 
                 return true;
