@@ -1,123 +1,93 @@
 /*
  * Android app services: passes rate prompts, settings, leaderboard, user state, sharing, reminders
- * and the connectivity check to the activity, and turns the activity's callbacks into the
- * configuration, user-state and settings-closed events.
+ * and the connectivity check to the activity, which answers through the _On callbacks.
  */
-using UnityEngine;
-
 namespace Renrebex.Sdk
 {
-    public class AndroidApplicationPlugin : MonoBehaviour, IApplicationPlugin
+    public class AndroidApplicationPlugin : ApplicationPlugin
     {
-        #region callback events
-        public event OnConfigurationStateChanged OnConfigurationStateChanged;
-        public event OnUserStateSynced OnUserStateSynced;
-        public event OnSettingsMenuClosed OnSettingsMenuClosed;
-
-        public void _OnConfigurationStateChanged(string configurationIsAvailable)
-        {
-            if (OnConfigurationStateChanged != null) {
-                OnConfigurationStateChanged(configurationIsAvailable == "true");
-            }
-        }
-
-        public void _OnUserStateSynced(string userStateWithoutCommonParams)
-        {
-            if (OnUserStateSynced != null) {
-                OnUserStateSynced(userStateWithoutCommonParams);
-            }
-        }
-
-        public void _OnSettingsMenuClosed()
-        {
-            if (OnSettingsMenuClosed != null) {
-                OnSettingsMenuClosed();
-            }
-        }
-        #endregion
-
         #region interface
-        public void ShowRateThisAppIfPossible()
+        public override void ShowRateThisAppIfPossible()
         {
             AndroidPluginManager.Instance.ActivityCall("showRateThisAppIfPossible");
         }
 
-        public void ShowSettings()
+        public override void ShowSettings()
         {
             AndroidPluginManager.Instance.ActivityCall("showSettings");
         }
 
-        public void ShowLeaderboard()
+        public override void ShowLeaderboard()
         {
             AndroidPluginManager.Instance.ActivityCall("showLeaderboard");
         }
 
-        public string GetDeviceUdidHash()
+        public override string GetDeviceUdidHash()
         {
             return AndroidPluginManager.Instance.ActivityCall<string>("getDeviceUdidHash");
         }
 
-        public bool GetMusicEnabled()
+        public override bool GetMusicEnabled()
         {
             return AndroidPluginManager.Instance.ActivityCall<bool>("getMusicEnabled");
         }
 
-        public bool GetSfxEnabled()
+        public override bool GetSfxEnabled()
         {
             return AndroidPluginManager.Instance.ActivityCall<bool>("getSfxEnabled");
         }
 
-        public void SubmitLeaderboardScore(long userScore)
+        public override void SubmitLeaderboardScore(long userScore)
         {
             AndroidPluginManager.Instance.ActivityCall("submitLeaderboardScore", userScore);
         }
 
-        public void OpenFacebookPage()
+        public override void OpenFacebookPage()
         {
             AndroidPluginManager.Instance.ActivityCall("openFacebookPage");
         }
 
-        public void CommitUserState(string userStateJson)
+        public override void CommitUserState(string userStateJson)
         {
             AndroidPluginManager.Instance.ActivityCall("commitUserState", userStateJson);
         }
 
-        public void SyncUserState()
+        public override void SyncUserState()
         {
             AndroidPluginManager.Instance.ActivityCall("syncUserState");
         }
 
-        public string ReadUserState()
+        public override string ReadUserState()
         {
             return AndroidPluginManager.Instance.ActivityCall<string>("readUserState");
         }
 
-        public bool IsAgeGatePassed()
+        public override bool IsAgeGatePassed()
         {
             return AndroidPluginManager.Instance.ActivityCall<bool>("isAgeGatePassed");
         }
 
-        public bool IsOnline()
+        public override bool IsOnline()
         {
             return AndroidPluginManager.Instance.ActivityCall<bool>("isOnline");
         }
 
-        public bool ShouldShowShareButton()
+        public override bool ShouldShowShareButton()
         {
             return AndroidPluginManager.Instance.ActivityCall<bool>("shouldShowShareButton");
         }
 
-        public void ShareToSystem(string shareText, string shareImagePath)
+        public override void ShareToSystem(string shareText, string shareImagePath)
         {
             AndroidPluginManager.Instance.ActivityCall("shareToSystem", shareText, shareImagePath);
         }
 
-        public void AddReminder(string reminderText, long reminderFireTimeSecs)
+        public override void AddReminder(string reminderText, long reminderFireTimeSecs)
         {
             AndroidPluginManager.Instance.ActivityCall("addReminder", reminderText, reminderFireTimeSecs);
         }
 
-        public void ShowNoInternetConnectionDialog()
+        public override void ShowNoInternetConnectionDialog()
         {
             AndroidPluginManager.Instance.ActivityCall("showNoInternetConnectionDialog");
         }

@@ -1,19 +1,17 @@
 /*
  * Android banner ad: asks the activity to show or hide its banner view.
  */
-using UnityEngine;
-
 namespace Renrebex.Sdk
 {
-    public class AndroidBannerPlugin : MonoBehaviour, IBannerPlugin
+    public class AndroidBannerPlugin : BannerPlugin
     {
         #region interface
-        public void Show()
+        public override void Show()
         {
             AndroidPluginManager.Instance.ActivityCall("showBanner");
         }
 
-        public void Hide()
+        public override void Hide()
         {
             AndroidPluginManager.Instance.ActivityCall("hideBanner");
         }

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using Renrebex.Util;
 
@@ -55,5 +56,89 @@ namespace Renrebex.Sdk
         void AddReminder(string reminderText, long reminderFireTimeSecs);
 
         void ShowNoInternetConnectionDialog();
+    }
+
+    public abstract class ApplicationPlugin : MonoBehaviour, IApplicationPlugin
+    {
+        #region callback events
+        public event OnConfigurationStateChanged OnConfigurationStateChanged;
+        public event OnUserStateSynced OnUserStateSynced;
+        public event OnSettingsMenuClosed OnSettingsMenuClosed;
+
+        public void _OnConfigurationStateChanged(string configurationIsAvailable)
+        {
+            if (OnConfigurationStateChanged != null) {
+                OnConfigurationStateChanged(configurationIsAvailable == "true");
+            }
+        }
+
+        public void _OnUserStateSynced(string userStateWithoutCommonParams)
+        {
+            if (OnUserStateSynced != null) {
+                OnUserStateSynced(userStateWithoutCommonParams);
+            }
+        }
+
+        public void _OnSettingsMenuClosed()
+        {
+            if (OnSettingsMenuClosed != null) {
+                OnSettingsMenuClosed();
+            }
+        }
+        #endregion
+
+        #region interface
+        public abstract void ShowRateThisAppIfPossible();
+
+        public abstract void ShowSettings();
+
+        public abstract void ShowLeaderboard();
+
+        public abstract string GetDeviceUdidHash();
+
+        public abstract bool GetMusicEnabled();
+
+        public abstract bool GetSfxEnabled();
+
+        public abstract void SubmitLeaderboardScore(long userScore);
+
+        public abstract void OpenFacebookPage();
+
+        public abstract void CommitUserState(string userStateJson);
+
+        public abstract void SyncUserState();
+
+        public abstract string ReadUserState();
+
+        public abstract bool IsAgeGatePassed();
+
+        public abstract bool IsOnline();
+
+        public abstract bool ShouldShowShareButton();
+
+        public abstract void ShareToSystem(string shareText, string shareImagePath);
+
+        public abstract void AddReminder(string reminderText, long reminderFireTimeSecs);
+
+        public abstract void ShowNoInternetConnectionDialog();
+        #endregion
+
+        #region helper methods
+
+        internal static Type GetImplementation()
+        {
+            switch (Application.platform)
+            {
+                case RuntimePlatform.Android:
+                    return typeof(AndroidApplicationPlugin);
+                case RuntimePlatform.LinuxEditor:
+                case RuntimePlatform.OSXEditor:
+                case RuntimePlatform.WindowsEditor:
+                    return typeof(EditorApplicationPlugin);
+                default:
+                    throw new NotImplementedException();
+            }
+        }
+        #endregion
     }
 }

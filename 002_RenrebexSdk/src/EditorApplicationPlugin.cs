@@ -1,114 +1,84 @@
 /*
  * Editor app services: the editor has no native screens, store or reminders, so the calls do
- * nothing and the queries answer as a plain online editor does. Callbacks handed to the _On
- * methods are passed on to the events.
+ * nothing and the queries answer as a plain online editor does.
  */
-using UnityEngine;
-
 namespace Renrebex.Sdk
 {
-    public class EditorApplicationPlugin : MonoBehaviour, IApplicationPlugin
+    public class EditorApplicationPlugin : ApplicationPlugin
     {
-        #region callback events
-        public event OnConfigurationStateChanged OnConfigurationStateChanged;
-        public event OnUserStateSynced OnUserStateSynced;
-        public event OnSettingsMenuClosed OnSettingsMenuClosed;
-
-        public void _OnConfigurationStateChanged(string configurationIsAvailable)
-        {
-            if (OnConfigurationStateChanged != null) {
-                OnConfigurationStateChanged(configurationIsAvailable == "true");
-            }
-        }
-
-        public void _OnUserStateSynced(string userStateWithoutCommonParams)
-        {
-            if (OnUserStateSynced != null) {
-                OnUserStateSynced(userStateWithoutCommonParams);
-            }
-        }
-
-        public void _OnSettingsMenuClosed()
-        {
-            if (OnSettingsMenuClosed != null) {
-                OnSettingsMenuClosed();
-            }
-        }
-        #endregion
-
         #region interface
-        public void ShowRateThisAppIfPossible()
+        public override void ShowRateThisAppIfPossible()
         {
         }
 
-        public void ShowSettings()
+        public override void ShowSettings()
         {
         }
 
-        public void ShowLeaderboard()
+        public override void ShowLeaderboard()
         {
         }
 
-        public string GetDeviceUdidHash()
+        public override string GetDeviceUdidHash()
         {
             return string.Empty;
         }
 
-        public bool GetMusicEnabled()
+        public override bool GetMusicEnabled()
         {
             return true;
         }
 
-        public bool GetSfxEnabled()
+        public override bool GetSfxEnabled()
         {
             return true;
         }
 
-        public void SubmitLeaderboardScore(long userScore)
+        public override void SubmitLeaderboardScore(long userScore)
         {
         }
 
-        public void OpenFacebookPage()
+        public override void OpenFacebookPage()
         {
         }
 
-        public void CommitUserState(string userStateJson)
+        public override void CommitUserState(string userStateJson)
         {
         }
 
-        public void SyncUserState()
+        public override void SyncUserState()
         {
         }
 
-        public string ReadUserState()
+        public override string ReadUserState()
         {
             return null;
         }
 
-        public bool IsAgeGatePassed()
+        public override bool IsAgeGatePassed()
         {
             return true;
         }
 
-        public bool IsOnline()
+        public override bool IsOnline()
         {
             return true;
         }
 
-        public bool ShouldShowShareButton()
+        public override bool ShouldShowShareButton()
         {
             return false;
         }
 
-        public void ShareToSystem(string shareText, string shareImagePath)
+        public override void ShareToSystem(string shareText, string shareImagePath)
         {
         }
 
-        public void AddReminder(string reminderText, long reminderFireTimeSecs)
+        public override void AddReminder(string reminderText, long reminderFireTimeSecs)
         {
         }
 
-        public void ShowNoInternetConnectionDialog()
+        public override void ShowNoInternetConnectionDialog()
         {
         }
         #endregion

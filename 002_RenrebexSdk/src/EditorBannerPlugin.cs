@@ -1,18 +1,16 @@
 /*
  * Editor banner ad: the editor has no banner view, so Show and Hide do nothing.
  */
-using UnityEngine;
-
 namespace Renrebex.Sdk
 {
-    public class EditorBannerPlugin : MonoBehaviour, IBannerPlugin
+    public class EditorBannerPlugin : BannerPlugin
     {
         #region interface
-        public void Show()
+        public override void Show()
         {
         }
 
-        public void Hide()
+        public override void Hide()
         {
         }
         #endregion

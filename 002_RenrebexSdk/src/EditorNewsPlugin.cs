@@ -1,26 +1,12 @@
 /*
- * Editor news: the editor has no news screen, so Show does nothing; a manual news image path
- * handed to _OnManualNewsReady is passed on to OnManualNewsReady.
+ * Editor news: the editor has no news screen, so Show does nothing.
  */
-using UnityEngine;
-
 namespace Renrebex.Sdk
 {
-    public class EditorNewsPlugin : MonoBehaviour, INewsPlugin
+    public class EditorNewsPlugin : NewsPlugin
     {
-        #region callback events
-        public event OnManualNewsReady OnManualNewsReady;
-
-        public void _OnManualNewsReady(string imagePath)
-        {
-            if (OnManualNewsReady != null) {
-                OnManualNewsReady(imagePath);
-            }
-        }
-        #endregion
-
         #region interface
-        public void Show()
+        public override void Show()
         {
         }
         #endregion

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 namespace Renrebex.Sdk
@@ -11,5 +12,41 @@ namespace Renrebex.Sdk
         void _OnManualNewsReady(string imagePath);
 
         void Show();
+    }
+
+    public abstract class NewsPlugin : MonoBehaviour, INewsPlugin
+    {
+        #region callback events
+        public event OnManualNewsReady OnManualNewsReady;
+
+        public void _OnManualNewsReady(string imagePath)
+        {
+            if (OnManualNewsReady != null) {
+                OnManualNewsReady(imagePath);
+            }
+        }
+        #endregion
+
+        #region interface
+        public abstract void Show();
+        #endregion
+
+        #region helper methods
+
+        internal static Type GetImplementation()
+        {
+            switch (Application.platform)
+            {
+                case RuntimePlatform.Android:
+                    return typeof(AndroidNewsPlugin);
+                case RuntimePlatform.LinuxEditor:
+                case RuntimePlatform.OSXEditor:
+                case RuntimePlatform.WindowsEditor:
+                    return typeof(EditorNewsPlugin);
+                default:
+                    throw new NotImplementedException();
+            }
+        }
+        #endregion
     }
 }
