@@ -37,11 +37,6 @@ namespace UnityEngine
             return Convert<T>(Invoke(methodName, args));
         }
 
-        public void CallStatic(string methodName, params object[] args)
-        {
-            Invoke(methodName, args);
-        }
-
         public T GetStatic<T>(string fieldName)
         {
             const BindingFlags Flags = BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static;

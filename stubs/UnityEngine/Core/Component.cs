@@ -121,16 +121,6 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, routine);
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            Engine.Coroutines.RemoveAll(c => c == routine);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Engine.Coroutines.RemoveAll(c => c.Owner == this && c.Routine == routine);
-        }
-
         public void StopAllCoroutines()
         {
             Engine.Coroutines.RemoveAll(c => c.Owner == this);
@@ -144,16 +134,6 @@ namespace UnityEngine
         public void CancelInvoke()
         {
             Engine.Invokes.RemoveAll(i => i.Owner == this);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            Engine.Invokes.RemoveAll(i => i.Owner == this && i.MethodName == methodName);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Engine.Invokes.Exists(i => i.Owner == this && i.MethodName == methodName);
         }
     }
 }

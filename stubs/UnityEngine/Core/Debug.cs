@@ -22,16 +22,6 @@ namespace UnityEngine
             Application.Write(LogType.Log, message, "");
         }
 
-        public static void LogFormat(string format, params object[] args)
-        {
-            Application.Write(LogType.Log, string.Format(format, args), "");
-        }
-
-        public static void LogWarning(object message)
-        {
-            Application.Write(LogType.Warning, message, "");
-        }
-
         public static void LogError(object message)
         {
             Application.Write(LogType.Error, message, "");

@@ -20,11 +20,6 @@ namespace UnityEngine
             get { return (Touch[])Touches.Clone(); }
         }
 
-        public static int touchCount
-        {
-            get { return Touches.Length; }
-        }
-
         public static Vector3 mousePosition
         {
             get { return MousePosition; }
@@ -66,7 +61,6 @@ namespace UnityEngine
 
         public Vector2 position { get; set; }
 
-        public Vector2 deltaPosition { get; set; }
 
         public float deltaTime { get; set; }
 

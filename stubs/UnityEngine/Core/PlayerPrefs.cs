@@ -82,11 +82,6 @@ namespace UnityEngine
             Prefs.Strings.Remove(key);
         }
 
-        public static void DeleteAll()
-        {
-            Values = new Store();
-        }
-
         public static void Save()
         {
             File.WriteAllText(FilePath, JsonSerializer.Serialize(Prefs));

@@ -19,11 +19,6 @@ namespace UnityEngine
         {
             get { return deltaTime; }
         }
-
-        public static float realtimeSinceStartup
-        {
-            get { return time; }
-        }
     }
 
     public class Screen

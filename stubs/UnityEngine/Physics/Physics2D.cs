@@ -34,36 +34,11 @@ namespace UnityEngine {
 	}
 
 	public static class Physics2D {
-		private static readonly HashSet<(Collider2D, Collider2D)> IgnoredColliders = new HashSet<(Collider2D, Collider2D)>();
-		private static readonly HashSet<(int, int)> IgnoredLayers = new HashSet<(int, int)>();
-
+		// Nothing collides in the stand-in, so there is nothing to ignore.
 		public static void IgnoreCollision(Collider2D collider1, Collider2D collider2, bool ignore = true) {
-			if (ignore) {
-				IgnoredColliders.Add((collider1, collider2));
-				IgnoredColliders.Add((collider2, collider1));
-			}
-			else {
-				IgnoredColliders.Remove((collider1, collider2));
-				IgnoredColliders.Remove((collider2, collider1));
-			}
-		}
-
-		public static bool GetIgnoreCollision(Collider2D collider1, Collider2D collider2) {
-			return IgnoredColliders.Contains((collider1, collider2));
 		}
 
 		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) {
-			var pair = (Mathf.Min(layer1, layer2), Mathf.Max(layer1, layer2));
-			if (ignore) {
-				IgnoredLayers.Add(pair);
-			}
-			else {
-				IgnoredLayers.Remove(pair);
-			}
-		}
-
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2) {
-			return IgnoredLayers.Contains((Mathf.Min(layer1, layer2), Mathf.Max(layer1, layer2)));
 		}
 
 		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance) {

@@ -1,6 +1,6 @@
 /*
- * Engine stand-in for Unity's Canvas, CanvasGroup and ICanvasRaycastFilter. A canvas group keeps its
- * alpha and flags; it lets pointer raycasts through while blocksRaycasts is set.
+ * Engine stand-in for Unity's Canvas, CanvasGroup and ICanvasRaycastFilter. A canvas group lets
+ * pointer raycasts through while blocksRaycasts is set.
  */
 namespace UnityEngine {
 	public interface ICanvasRaycastFilter {
@@ -11,9 +11,7 @@ namespace UnityEngine {
 	}
 
 	public sealed class CanvasGroup : Behaviour, ICanvasRaycastFilter {
-		public float alpha = 1;
 		public bool blocksRaycasts = true;
-		public bool interactable = true;
 
 		public bool IsRaycastLocationValid(Vector2 screenPoint, Camera eventCamera) {
 			return blocksRaycasts;

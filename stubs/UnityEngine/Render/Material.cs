@@ -61,7 +61,6 @@ namespace UnityEngine {
 
 	public sealed class Shader : Object {
 		private static readonly Dictionary<string, int> PropertyIds = new Dictionary<string, int>();
-		private static readonly HashSet<string> GlobalKeywords = new HashSet<string>();
 
 		// The same name always gives the same id.
 		public static int PropertyToID(string name) {
@@ -75,8 +74,8 @@ namespace UnityEngine {
 
 		public static Shader Find(string name) { return new Shader { name = name }; }
 
-		public static void EnableKeyword(string keyword) { GlobalKeywords.Add(keyword); }
-		public static void DisableKeyword(string keyword) { GlobalKeywords.Remove(keyword); }
-		public static bool IsKeywordEnabled(string keyword) { return GlobalKeywords.Contains(keyword); }
+		// Global keywords only matter to rendering, which the stand-in does not do.
+		public static void EnableKeyword(string keyword) { }
+		public static void DisableKeyword(string keyword) { }
 	}
 }

@@ -23,11 +23,6 @@ namespace UnityEngine.UI {
 
 		public ScrollRectEvent onValueChanged { get { return OnValueChanged; } set { OnValueChanged = value; } }
 
-		public Vector2 velocity { get; set; }
-
-		public void StopMovement() {
-			velocity = Vector2.zero;
-		}
 
 		// How far the content reaches past the viewport, per axis.
 		private Vector2 Hidden {
