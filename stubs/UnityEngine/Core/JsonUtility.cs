@@ -1,5 +1,5 @@
 /*
- * Engine stand-in: JSON for serializable objects. It reads and writes the public and [SerializeField]
+ * Engine stand-in: JSON for serializable objects. It reads the public and [SerializeField]
  * instance fields (not [NonSerialized] ones) of an object and of its [Serializable] nested classes
  * and structs: numbers, bools, strings, enums (as numbers), arrays and lists. Engine object
  * references are left out. A field missing from the JSON keeps its value.
@@ -7,39 +7,14 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Text;
 using System.Text.Json;
 
 namespace UnityEngine
 {
     public static class JsonUtility
     {
-        private const int MaxDepth = 10;
-
-        public static string ToJson(object obj)
-        {
-            return ToJson(obj, false);
-        }
-
-        public static string ToJson(object obj, bool prettyPrint)
-        {
-            if (obj == null)
-            {
-                return "";
-            }
-            using (MemoryStream stream = new MemoryStream())
-            {
-                using (Utf8JsonWriter writer = new Utf8JsonWriter(stream, new JsonWriterOptions { Indented = prettyPrint }))
-                {
-                    WriteObject(writer, obj, 0);
-                }
-                return Encoding.UTF8.GetString(stream.ToArray());
-            }
-        }
-
         public static T FromJson<T>(string json)
         {
             return (T)FromJson(json, typeof(T));
@@ -95,66 +70,6 @@ namespace UnityEngine
         }
 
         #region Writing
-
-        private static void WriteObject(Utf8JsonWriter writer, object obj, int depth)
-        {
-            writer.WriteStartObject();
-            if (depth <= MaxDepth)
-            {
-                foreach (FieldInfo field in Fields(obj.GetType()))
-                {
-                    writer.WritePropertyName(field.Name);
-                    WriteValue(writer, field.GetValue(obj), field.FieldType, depth);
-                }
-            }
-            writer.WriteEndObject();
-        }
-
-        private static void WriteValue(Utf8JsonWriter writer, object value, Type type, int depth)
-        {
-            if (type == typeof(string))
-            {
-                writer.WriteStringValue((string)value ?? "");
-            }
-            else if (type == typeof(bool))
-            {
-                writer.WriteBooleanValue((bool)value);
-            }
-            else if (type.IsEnum)
-            {
-                writer.WriteNumberValue(Convert.ToInt64(value));
-            }
-            else if (type == typeof(float))
-            {
-                writer.WriteNumberValue((float)value);
-            }
-            else if (type == typeof(double))
-            {
-                writer.WriteNumberValue((double)value);
-            }
-            else if (type.IsPrimitive)
-            {
-                writer.WriteNumberValue(Convert.ToDecimal(value));
-            }
-            else if (type.IsArray || typeof(IList).IsAssignableFrom(type))
-            {
-                Type elementType = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
-                writer.WriteStartArray();
-                foreach (object item in (IEnumerable)value ?? new object[0])
-                {
-                    WriteValue(writer, item, elementType, depth);
-                }
-                writer.WriteEndArray();
-            }
-            else
-            {
-                WriteObject(writer, value ?? Activator.CreateInstance(type, true), depth + 1);
-            }
-        }
-
-        #endregion
-
-        #region Reading
 
         private static void ReadObject(JsonElement element, object obj)
         {

@@ -55,7 +55,5 @@ namespace UnityEngine.EventSystems
     public class PointerEventData
     {
         public Vector2 position { get; set; }
-
-        public int pointerId { get; set; }
     }
 }

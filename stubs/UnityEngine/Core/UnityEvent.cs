@@ -28,11 +28,6 @@ namespace UnityEngine.Events
             Listeners.Remove(call);
         }
 
-        public void RemoveAllListeners()
-        {
-            Listeners.Clear();
-        }
-
         public void Invoke()
         {
             foreach (UnityAction listener in Listeners.ToArray())
@@ -56,11 +51,6 @@ namespace UnityEngine.Events
         public void RemoveListener(UnityAction<T0> call)
         {
             Listeners.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            Listeners.Clear();
         }
 
         public void Invoke(T0 arg0)

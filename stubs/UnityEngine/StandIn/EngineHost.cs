@@ -30,12 +30,6 @@ namespace UnityEngine.StandIn
             set { Application.DataPath = value; }
         }
 
-        public static string ActiveSceneName
-        {
-            get { return SceneManager.ActiveSceneName; }
-            set { SceneManager.ActiveSceneName = value; }
-        }
-
         public static IReadOnlyList<string> Log
         {
             get { return Application.LogLines; }

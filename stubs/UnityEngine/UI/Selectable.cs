@@ -1,7 +1,6 @@
 /*
- * Engine stand-in for uGUI's selectables: Selectable keeps its image and whether it is interactable;
- * a Button raises onClick and a Toggle flips isOn when clicked while active and interactable; a Toggle
- * raises onValueChanged whenever isOn changes; a Dropdown keeps its options and chosen index.
+ * Engine stand-in for uGUI's selectables: Selectable keeps its image; a Button raises onClick and a
+ * Toggle flips isOn when clicked while active; a Toggle raises onValueChanged whenever isOn changes; a Dropdown keeps its options and chosen index.
  */
 using System;
 using System.Collections.Generic;
@@ -11,7 +10,6 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.UI {
 	public class Selectable : UIBehaviour {
 		public Image image;
-		public bool interactable = true;
 	}
 
 	public class Button : Selectable, IPointerClickHandler {
@@ -24,7 +22,7 @@ namespace UnityEngine.UI {
 		public ButtonClickedEvent onClick { get { return OnClick; } set { OnClick = value; } }
 
 		public virtual void OnPointerClick(PointerEventData eventData) {
-			if (isActiveAndEnabled && interactable) {
+			if (isActiveAndEnabled) {
 				onClick.Invoke();
 			}
 		}
@@ -52,7 +50,7 @@ namespace UnityEngine.UI {
 		}
 
 		public virtual void OnPointerClick(PointerEventData eventData) {
-			if (isActiveAndEnabled && interactable) {
+			if (isActiveAndEnabled) {
 				isOn = !isOn;
 			}
 		}
