@@ -31,38 +31,13 @@ namespace Renrebex.Tests
         }
 
         /// <summary>
-        /// Boots with the main, menu, map and gameplay scenes.
-        /// </summary>
-        private static Main Boot()
-        {
-            return TestGame.Boot(() =>
-            {
-                MainScene.Build();
-                MenuScene.Register();
-                LevelTreeScene.Register();
-                DiscSlideScene.Register();
-            });
-        }
-
-        /// <summary>
-        /// Boots and starts the given level.
-        /// </summary>
-        private static GameController Play(int level, bool tutorialDone = true)
-        {
-            Boot().UserState.TutorialDone = tutorialDone;
-            Assert.True(Game.FireAction(GameAction.StartLevel, level));
-            EngineHost.RunFrames(2);
-            return GameController.Instance;
-        }
-
-        /// <summary>
         /// Ends the running game with the energy spent and presses Restart on the game-over
         /// dialog, which offers the out-of-energy dialog.
         /// </summary>
-        private static void RestartWithoutEnergy(GameController game)
+        private static void RestartWithoutEnergy()
         {
             Main.Instance.EnergyController.EmptyAllCells();
-            game.GameOver();
+            GameController.Instance.GameOver();
             EngineHost.RunFor(1.5f);
             Dialogs.Click("RestartButton");
             EngineHost.RunFrame();
@@ -72,7 +47,8 @@ namespace Renrebex.Tests
         [Fact]
         public void Job30_ExitConfirmation_QuitConfirmsAfterMoves_ContinueResumes_TutorialQuitsToTheMap()
         {
-            GameController game = Play(3);
+            TestGame.Play(3);
+            GameController game = GameController.Instance;
             MiniGameStateManager miniGame = Main.Instance.MiniGameStateManager;
             game.MyUiController.OnClose();
             EngineHost.RunFrame();
@@ -97,7 +73,9 @@ namespace Renrebex.Tests
             Assert.Same(DialogManager.GameOverDialogState, DialogManager.CurrentState);
 
             // In the tutorial, Quit leaves for the map and marks the tutorial done.
-            game = Play(0, false);
+            Assert.True(TestGame.BootScenes().GameStateManager.FireAction(GameAction.StartTutorial));
+            EngineHost.RunFrames(2);
+            game = GameController.Instance;
             game.MyUiController.OnClose();
             EngineHost.RunFrame();
             Dialogs.Click("QuitButton");
@@ -110,7 +88,8 @@ namespace Renrebex.Tests
         [Fact]
         public void Job31_Lose_CountdownRuns_WatchVideoGivesTwoMoves_CloseEndsTheGame()
         {
-            GameController game = Play(3);
+            TestGame.Play(3);
+            GameController game = GameController.Instance;
             int movesLeft = game.PlayerController.MovesLeft;
             Assert.True(DialogManager.OpenDialog(DialogManager.LoseDialogState, game));
             EngineHost.RunFor(0.5f);
@@ -131,7 +110,8 @@ namespace Renrebex.Tests
             Assert.Same(DialogManager.GameOverDialogState, DialogManager.CurrentState);
 
             // Left to run out, the countdown ends the game too.
-            game = Play(3);
+            TestGame.Play(3);
+            game = GameController.Instance;
             Assert.True(DialogManager.OpenDialog(DialogManager.LoseDialogState, game));
             EngineHost.RunFor(5);
             Assert.Equal(EnergyController.NumOfCells - 1, Main.Instance.EnergyController.NumOfFullCells);
@@ -141,7 +121,8 @@ namespace Renrebex.Tests
         [Fact]
         public void Job32_GameOver_RestartWithEnergyPlaysAgain_WithoutItOffersEnergyOrLeaves_CloseAndBackLeave()
         {
-            GameController game = Play(3);
+            TestGame.Play(3);
+            GameController game = GameController.Instance;
             MiniGameStateManager miniGame = Main.Instance.MiniGameStateManager;
             game.OnPogRelease((PogController) game.PogsPool.SpawnedItems[0], Vector3.zero);
             game.GameOver();
@@ -154,17 +135,19 @@ namespace Renrebex.Tests
             Assert.Equal(0, game.PlayerController.UserMoves);
 
             // Out of energy, online with a video loaded, Restart offers the out-of-energy dialog.
-            RestartWithoutEnergy(game);
+            RestartWithoutEnergy();
 
-            // Offline, it leaves the game for the map, as Close and Back do.
+            // Offline, it leaves the game, as Close and Back do: for the map, or for the menu before
+            // the tutorial is done.
             foreach (string button in new[] { "RestartButton", "ExitButton", null })
             {
-                game = Play(3);
+                TestGame.Play(3);
                 TestGame.Device.Online = false;
                 Main.Instance.EnergyController.EmptyAllCells();
-                game.GameOver();
+                GameController.Instance.GameOver();
                 EngineHost.RunFor(1.5f);
                 Assert.Same(DialogManager.GameOverDialogState, DialogManager.CurrentState);
+                Main.Instance.UserState.TutorialDone = button != null;
                 if (button != null)
                 {
                     Dialogs.Click(button);
@@ -175,14 +158,15 @@ namespace Renrebex.Tests
                 }
                 EngineHost.RunFrames(3);
                 Assert.Null(DialogManager.CurrentState);
-                Assert.Same(Game.LevelTreeState, Game.CurrentState);
+                Assert.Same(button != null ? Game.LevelTreeState : Game.MenuState, Game.CurrentState);
             }
         }
 
         [Fact]
         public void Job33_LevelComplete_NextShowsAnInterstitialAndTheNextLevel_CloseOpensTheMap()
         {
-            GameController game = Play(1);
+            TestGame.Play(1);
+            GameController game = GameController.Instance;
             game.LevelTransitionType = LevelTransition.CompletedDialog;
             game.LevelDone();
             EngineHost.RunFor(2.5f);
@@ -207,7 +191,7 @@ namespace Renrebex.Tests
         [Fact]
         public void Job34_OutOfEnergy_VideoGivesAHeartAndARestart_RefillClosesItOrLeadsToGameOver_CloseClosesIt()
         {
-            Boot();
+            TestGame.BootScenes();
             EnergyController energy = Main.Instance.EnergyController;
             energy.EmptyAllCells();
             Assert.True(DialogManager.OpenDialog(DialogManager.OutOfEnergyDialogState));
@@ -219,12 +203,12 @@ namespace Renrebex.Tests
             Assert.Null(DialogManager.CurrentState);
 
             // In the game a refill moves on to game over.
-            GameController game = Play(3);
-            RestartWithoutEnergy(game);
+            TestGame.Play(3);
+            RestartWithoutEnergy();
             Main.Instance.EnergyController.AddCell();
             Assert.Same(DialogManager.GameOverDialogState, DialogManager.CurrentState);
 
-            RestartWithoutEnergy(game);
+            RestartWithoutEnergy();
             Dialogs.Click("BuyButton");
             EngineHost.RunFrames(2);
             Assert.Null(DialogManager.CurrentState);
@@ -235,7 +219,8 @@ namespace Renrebex.Tests
         [Fact]
         public void Job35_PurchaseUnavailable_CloseClosesTheGame_OrOutsideItOffersEnergy()
         {
-            RestartWithoutEnergy(Play(3));
+            TestGame.Play(3);
+            RestartWithoutEnergy();
             Assert.True(DialogManager.FireAction(DialogAction.Confirm));
             EngineHost.RunFrame();
             Assert.Same(DialogManager.PurchaseUnavailableDialogState, DialogManager.CurrentState);
@@ -254,7 +239,7 @@ namespace Renrebex.Tests
         [Fact]
         public void Job36_NoInternet_CloseRunsTheHandedDelegate_OtherwiseNot()
         {
-            Boot();
+            TestGame.BootScenes();
             int runs = 0;
             CallbackOnNoInternetConnectionDialogClose onClose = () => runs++;
 
@@ -270,14 +255,19 @@ namespace Renrebex.Tests
 
             Assert.True(DialogManager.OpenDialog(DialogManager.NoInternetConnectionDialogState, onClose));
             EngineHost.RunFrame();
+            NoInternetConnectionDialogController dialog = DialogManager.NoInternetConnectionDialogState.NoInternetConnectionDialogController;
             Dialogs.Click("CloseButton");
             Assert.Equal(1, runs);
+
+            // The closed dialog is unloaded from the dialog container.
+            EngineHost.RunFrame();
+            Assert.True(dialog == null);
         }
 
         [Fact]
         public void Job37_RewardBanner_WaitsForACommonRoom_ThenShowsTheAmount()
         {
-            Boot();
+            TestGame.BootScenes();
             Assert.True(Game.FireAction(GameAction.OpenPreferences));
             EngineHost.RunFrames(3);
 
@@ -296,7 +286,7 @@ namespace Renrebex.Tests
         [Fact]
         public void Job38_NewGame_NextAndPreviousSwitchPanels_BackCancelAndCloseCloseIt()
         {
-            Boot();
+            TestGame.BootScenes();
             NewGameDialogState newGame = DialogManager.NewGameDialogState;
             Assert.True(DialogManager.OpenDialog(newGame));
             EngineHost.RunFrame();
@@ -327,7 +317,7 @@ namespace Renrebex.Tests
         [Fact]
         public void Job39_NativeDialog_ClosesBackToTheCoveredDialog_OnResumeOrNativeCancel()
         {
-            Boot();
+            TestGame.BootScenes();
             NativeDialogState native = new NativeDialogState(DialogManager);
             Assert.True(DialogManager.OpenDialog(DialogManager.NewGameDialogState));
             Assert.True(DialogManager.OpenDialog(native));

@@ -13,6 +13,7 @@ using Renrebex.MiniGame.State.GameState;
 using Renrebex.MiniGameTemplate;
 using Renrebex.MiniGameTemplate.GameState.DialogState;
 using Renrebex.MiniGameTemplate.UI.Controller;
+using Renrebex.Sdk;
 using Renrebex.Util;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -24,34 +25,12 @@ namespace Renrebex.Tests
 {
     public class JobsEconomyTests
     {
-        /// <summary>
-        /// Boots with the main, menu, map and gameplay scenes and plays level 3 with the tutorial done.
-        /// </summary>
-        private static Main Play(Action setup = null)
-        {
-            Main main = TestGame.Boot(() =>
-            {
-                MainScene.Build();
-                MenuScene.Register();
-                LevelTreeScene.Register();
-                DiscSlideScene.Register();
-                if (setup != null)
-                {
-                    setup();
-                }
-            });
-            main.UserState.TutorialDone = true;
-            main.GameStateManager.FireAction(GameAction.StartLevel, 3);
-            EngineHost.RunFrames(2);
-            return main;
-        }
-
         [Fact]
         public void Job40_Energy_AGameOverSpendsACell_TheMapShowsTheRefill_DebugDrainFastFillAndFill()
         {
-            Main main = Play();
+            Main main = TestGame.Play(3);
             MgtDialogStateManager dialogs = main.DialogStateManager;
-            DebugController debug = UnityEngine.Object.Instantiate(MainScene.DebugPrefab);
+            DebugController debug = MainScene.DebugOverlay();
             long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 
             // Closing the lose dialog, which the game opens out of moves, ends the game: a cell is
@@ -108,12 +87,7 @@ namespace Renrebex.Tests
         {
             string newsImage = Path.GetTempFileName();
             File.WriteAllBytes(newsImage, new byte[] { 1, 2, 3 });
-            Main main = TestGame.Boot(() =>
-            {
-                MainScene.Build();
-                MenuScene.Register();
-                LevelTreeScene.Register();
-            });
+            Main main = TestGame.BootScenes();
             Assert.True(TestGame.Device.BannerVisible);
             Assert.Equal(160, GameObject.Find("RemoveAdsButton").GetComponent<RectTransform>().anchoredPosition.y);
 
@@ -126,43 +100,28 @@ namespace Renrebex.Tests
             Assert.Equal(1, TestGame.Device.NewsShown);
 
             // Offline, the map places its remove-ads button as if no banner were there. Its entry
-            // requests an interstitial, which a pause within four frames marks as visible.
+            // requests an interstitial (the visibility counter: Job02 and Job03).
             TestGame.Device.Online = false;
             main.GameStateManager.FireAction(GameAction.OpenLevelTree);
-            EngineHost.RunFrame();
+            EngineHost.RunFrames(3);
             Assert.Equal(2, TestGame.Device.InterstitialsShown);
-            EngineHost.SetApplicationPause(true);
-            EngineHost.SetApplicationPause(false);
-            Assert.True(main.AdManager.IsInterstitialVisible);
-            EngineHost.RunFrames(4);
-            Assert.False(main.AdManager.IsInterstitialVisible);
             Assert.Same(main.GameStateManager.LevelTreeState, main.GameStateManager.CurrentState);
             Assert.Equal(0, GameObject.Find("RemoveAdsButton").GetComponent<RectTransform>().anchoredPosition.y);
             File.Delete(newsImage);
         }
 
         [Fact]
-        public void Job43_RewardedVideo_HeartGivesACellAndARestart_MoveResumesWithTwoMoves_FailuresEndTheGame()
+        public void Job43_RewardedVideo_WithoutTheReward_MoveEndsTheGame_HeartLeavesItOver()
         {
-            Main main = Play();
+            // The rewards themselves: Job31 (two moves) and Job34 (a heart and a restart).
+            Main main = TestGame.Play(3);
             MgtDialogStateManager dialogs = main.DialogStateManager;
             MiniGameStateManager miniGame = main.MiniGameStateManager;
-            GameController game = GameController.Instance;
             GameObject nativeInterface = GameObject.Find("NativeInterface");
-            int movesLeft = game.PlayerController.MovesLeft;
-
-            // Out of moves, the game opens the lose dialog; its video gives two more and play goes on.
-            dialogs.OpenDialog(dialogs.LoseDialogState, game);
-            EngineHost.RunFrame();
-            Dialogs.Click("FreeButton");
-            EngineHost.RunFrame();
-            Assert.Equal(movesLeft + 2, game.PlayerController.MovesLeft);
-            Assert.Same(miniGame.MiniGamePlayState, miniGame.CurrentState);
-            Assert.Null(dialogs.CurrentState);
 
             // The device reports a video closed without the reward: the game ends, a cell is spent
             // and game over follows.
-            dialogs.OpenDialog(dialogs.LoseDialogState, game);
+            dialogs.OpenDialog(dialogs.LoseDialogState, GameController.Instance);
             EngineHost.RunFrame();
             Dialogs.Click("FreeButton");
             nativeInterface.SendMessage("_OnRewardedVideoClosed", "MOVE:false");
@@ -182,26 +141,12 @@ namespace Renrebex.Tests
             Assert.Same(miniGame.MiniGameGameOverState, miniGame.CurrentState);
             Assert.Same(dialogs.GameOverDialogState, dialogs.CurrentState);
             Assert.True(main.EnergyController.IsOutOfEnergy());
-
-            // With the reward, the heart fills a cell and the level starts again.
-            Dialogs.Click("RestartButton");
-            EngineHost.RunFrame();
-            Dialogs.Click("BuyButton");
-            EngineHost.RunFrame();
-            Assert.Equal(1, main.EnergyController.NumOfFullCells);
-            Assert.Same(miniGame.MiniGamePlayState, miniGame.CurrentState);
-            Assert.Null(dialogs.CurrentState);
-            Assert.Equal(movesLeft, game.PlayerController.MovesLeft);
         }
 
         [Fact]
         public void Job44_RemoveAds_TheDialogShowsThePrice_BuyGoesToTheStore_FailureCloses_SuccessTurnsAdsOff()
         {
-            Main main = TestGame.Boot(() =>
-            {
-                MainScene.Build();
-                MenuScene.Register();
-            });
+            Main main = TestGame.BootScenes();
             MgtDialogStateManager dialogs = main.DialogStateManager;
             GameObject removeAds = GameObject.Find("RemoveAdsButton");
             EngineHost.Click(removeAds);
@@ -238,12 +183,7 @@ namespace Renrebex.Tests
         [Fact]
         public void Job45_RateApp_ShowsOnTheMapAtEachLevelThreshold_Once()
         {
-            Main main = TestGame.Boot(() =>
-            {
-                MainScene.Build();
-                MenuScene.Register();
-                LevelTreeScene.Register();
-            });
+            Main main = TestGame.BootScenes();
 
             int[] userLevels = { 9, 10, 10, 30, 50, 100, 100 };
             int[] prompts = { 0, 1, 1, 2, 3, 4, 4 };
@@ -264,7 +204,7 @@ namespace Renrebex.Tests
         {
             TestGame.Boot(MainScene.Build);
             // The debug panel of a development build.
-            DebugController debug = UnityEngine.Object.Instantiate(MainScene.DebugPrefab);
+            DebugController debug = MainScene.DebugOverlay();
 
             debug.OnLocalReminderEnergyFull();
             debug.OnLocalReminderPostponed1();
@@ -273,11 +213,15 @@ namespace Renrebex.Tests
                 TestGame.Device.Reminders.ConvertAll(reminder => reminder.Text));
             Assert.All(TestGame.Device.Reminders, reminder => Assert.Equal(10, reminder.FireTimeSecs));
 
-            // A pause sets the come-back reminders; another pause before a resume sets none.
+            // Out of energy, a pause reminds when the energy is full, then in one and three days
+            // (with full energy only these two: Job03); another pause before a resume sets none.
             TestGame.Device.Reminders.Clear();
+            Main.Instance.EnergyController.EmptyAllCells();
+            long secondsUntilFull = Main.Instance.EnergyController.SecondsUntilEnergyFull();
             EngineHost.SetApplicationPause(true);
             EngineHost.SetApplicationPause(true);
-            Assert.Equal(2, TestGame.Device.Reminders.Count);
+            Assert.Equal(new[] { secondsUntilFull, 24L * 60 * 60, 3L * 24 * 60 * 60 },
+                TestGame.Device.Reminders.ConvertAll(reminder => reminder.FireTimeSecs));
         }
 
         [Theory]
@@ -285,7 +229,7 @@ namespace Renrebex.Tests
         [InlineData(false)]
         public void Job47_Audio_MusicAndDiscSoundsPlayAsAudioEventsOnTheGamesEvents_UnlessMuted(bool soundOn)
         {
-            Main main = Play(() =>
+            Main main = TestGame.Play(3, () =>
             {
                 TestGame.Device.MusicEnabled = soundOn;
                 TestGame.Device.SfxEnabled = soundOn;
@@ -305,7 +249,7 @@ namespace Renrebex.Tests
         [Fact]
         public void Job48_Localization_TextsComeByKey_IntoTheExtraMovesText()
         {
-            Main main = Play();
+            Main main = TestGame.Play(3);
 
             MyUiController ui = GameController.Instance.MyUiController;
             ui.AddExtraMoves(3, false);
@@ -344,10 +288,14 @@ namespace Renrebex.Tests
         public void Job51_ThePlatformsPluginsServeTheGame(RuntimePlatform platform, bool onDevice)
         {
             Main main = TestGame.Boot(null, platform);
+            NativeInterface plugins = main.O7VesselInterface;
+            Assert.All(new object[] { plugins.Application, plugins.Store, plugins.Video, plugins.News, plugins.Banner },
+                plugin => Assert.StartsWith(onDevice ? "Android" : "Editor", plugin.GetType().Name));
 
             // On Android the calls reach the device, which has a video loaded and reports the
             // store's products as JSON; the editor's plugins stay on this side, where the store
-            // has no products and the price falls back to the editor's.
+            // has no products and the price falls back to the editor's. (The video close strings:
+            // Job43; a purchase's JSON: Job44; the splash screen: Job01.)
             Assert.Equal(onDevice, main.AdManager.ShowRewardedVideo(RewardType.HEART));
             Assert.Equal(onDevice ? "$1.99" : "$2.99", main.IAPManager.GetRemoveAdsPrice());
             Assert.True(!onDevice || TestGame.Device.BannerVisible);

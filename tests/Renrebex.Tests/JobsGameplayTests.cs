@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Renrebex.MiniGame.DiscSlide;
 using Renrebex.MiniGameTemplate;
-using Renrebex.MiniGameTemplate.GameState;
 using Renrebex.MiniGameTemplate.GameState.DialogState;
 using Renrebex.MiniGameTemplate.Input.Touch;
 using Renrebex.MiniGameTemplate.UI.Controller;
@@ -24,30 +23,6 @@ namespace Renrebex.Tests
         private static GameController Game
         {
             get { return GameController.Instance; }
-        }
-
-        private static Main Boot(bool tutorialDone)
-        {
-            Main main = TestGame.Boot(() =>
-            {
-                MainScene.Build();
-                MenuScene.Register();
-                LevelTreeScene.Register();
-                DiscSlideScene.Register();
-            });
-            main.UserState.TutorialDone = tutorialDone;
-            return main;
-        }
-
-        // Starts the level from the map.
-        private static Main Play(int level)
-        {
-            Main main = Boot(true);
-            main.GameStateManager.FireAction(GameAction.OpenLevelTree);
-            EngineHost.RunFrames(2);
-            Assert.True(main.GameStateManager.FireAction(GameAction.StartLevel, level));
-            EngineHost.RunFrames(2);
-            return main;
         }
 
         private static List<PogController> Pogs()
@@ -91,7 +66,7 @@ namespace Renrebex.Tests
         [Fact]
         public void Job17_EnteringTheMiniGameStartsTheChosenLevel()
         {
-            Main main = Play(2);
+            Main main = TestGame.Play(2);
 
             Assert.Same(main.GameStateManager.MiniGameState, main.GameStateManager.CurrentState);
             Assert.Same(main.MiniGameStateManager.MiniGamePlayState, main.MiniGameStateManager.CurrentState);
@@ -104,7 +79,7 @@ namespace Renrebex.Tests
         [Fact]
         public void Job18_LevelsArePlacedGeneratedOrPreset()
         {
-            Main main = Play(4);
+            Main main = TestGame.Play(4);
             List<PogController> pogs = Pogs();
             Assert.Equal(new[] { PogType.PURPLE, PogType.PURPLE, PogType.TURQUOISE, PogType.TURQUOISE }, pogs.Select(pog => pog.CurrentPogType));
             Assert.Equal(new Vector3(0, -3, 0), pogs[2].transform.position);
@@ -135,28 +110,35 @@ namespace Renrebex.Tests
         [Fact]
         public void Job19_EndlessLevelsFollowTheAuthoredOnes()
         {
-            Main main = Play(1);
+            Main main = TestGame.Play(1);
+            LevelsConfig config = main.LevelsManager.LevelsConfig;
             int authored = main.LevelsManager.LevelCount;
-            List<LevelData> endless = main.LevelsManager.LevelsConfig.InfiniteListOfLevels;
 
-            // The fifth endless level is a killer level, the one after it is not.
+            // Past the authored levels, rounds of every ordinary level, shuffled, with a killer
+            // level in every fifth slot.
+            List<LevelData> endless = Enumerable.Range(authored, 20).Select(config.GetLevelData).ToList();
+            Assert.Equal(Enumerable.Range(0, 20).Select(i => i % 5 == 4), endless.Select(level => level.KillerLevelRank == 4));
+            List<string> ordinary = config.Levels.Where(level => level.KillerLevelRank != 4).Select(level => level.LevelName).ToList();
+            List<string> rounds = endless.Where(level => level.KillerLevelRank != 4).Select(level => level.LevelName).ToList();
+            Assert.Equal(ordinary.OrderBy(name => name), rounds.Take(ordinary.Count).OrderBy(name => name));
+            Assert.Equal(ordinary.OrderBy(name => name), rounds.Skip(ordinary.Count).Take(ordinary.Count).OrderBy(name => name));
+
+            // The game plays them in that order.
             Game.LevelsController.CurrentPlayingLevel = authored + 5;
             Game.StartLevel();
             Assert.Same(endless[4], Game.LevelsController.CurrentLevelData);
-            Assert.Equal(4, endless[4].KillerLevelRank);
             Assert.InRange(Game.PogsPool.NrSpawnedItems, 8, 12);
             Game.LevelTransitionType = LevelTransition.NoTransition;
             Game.LevelDone();
             EngineHost.RunFor(2.1f);
             Assert.Equal(authored + 6, Game.LevelsController.CurrentUserLevel);
             Assert.Same(endless[5], Game.LevelsController.CurrentLevelData);
-            Assert.NotEqual(4, endless[5].KillerLevelRank);
         }
 
         [Fact]
         public void Job20_FlickingADiscWithATouchLaunchesIt()
         {
-            Play(2);
+            TestGame.Play(2);
             PogController pog = Pogs()[2];
             int moves = Game.PlayerController.MovesLeft;
 
@@ -192,7 +174,7 @@ namespace Renrebex.Tests
         [Fact]
         public void Job21_MergingDiscsGivesComboMovesAndEndsTheLevel()
         {
-            Main main = Play(9);
+            Main main = TestGame.Play(9);
             List<PogController> pogs = Pogs();
             Flick(pogs[0]);
             int moves = Game.PlayerController.MovesLeft;
@@ -220,7 +202,7 @@ namespace Renrebex.Tests
         [Fact]
         public void Job22_PickupsSplitDanceOilAndRocket()
         {
-            Play(4);
+            TestGame.Play(4);
             List<PogController> pogs = Pogs();
             PogController pog = pogs[3];
             Collider2D oil = Game.PickupsOilPool.SpawnedItems[0].GetComponent<Collider2D>();
@@ -258,7 +240,7 @@ namespace Renrebex.Tests
         [Fact]
         public void Job23_FastHitsBreakTheIce()
         {
-            Play(2);
+            TestGame.Play(2);
             PogController ice = Pogs()[1], pog = Pogs()[2];
             Collision2D hit = new Collision2D(ice.GetComponent<PolygonCollider2D>());
 
@@ -278,7 +260,7 @@ namespace Renrebex.Tests
         [Fact]
         public void Job24_MovesAreShownAndRunningOutOpensTheLoseDialog()
         {
-            Main main = Play(2);
+            Main main = TestGame.Play(2);
             Text moves = Part<Text>("Canvas/MoveBar/ProgressBarMovesText");
             Behaviour shine = Part<Renrebex.UI.AtlasImage>("Canvas/MoveBar/ProgressBarPulsate/AlertShine");
             Game.LevelsController.AddOverflowedExtraMoves(5 - Game.PlayerController.MovesLeft);
@@ -297,7 +279,7 @@ namespace Renrebex.Tests
         [Fact]
         public void Job25_LevelCompleteStoresTheLevelAndMovesOn()
         {
-            Main main = Play(2);
+            Main main = TestGame.Play(2);
             Game.LevelTransitionType = LevelTransition.NoTransition;
             Game.LevelDone();
             Assert.Equal(new[] { 3, 3, 3, 3 }, new[] { main.UserState.Level, main.UserState.UserLevel,
@@ -322,7 +304,7 @@ namespace Renrebex.Tests
         [Fact]
         public void Job26_GameOverSpendsACellAndOpensTheDialog()
         {
-            Main main = Play(2);
+            Main main = TestGame.Play(2);
             TestGame.Device.Online = false;
             RunOutOfMoves();
             EngineHost.RunFor(1.1f);
@@ -336,8 +318,8 @@ namespace Renrebex.Tests
         [Fact]
         public void Job27_TutorialShowsTheHandRetriesAndFinishes()
         {
-            Main main = Boot(false);
-            main.GameStateManager.FireAction(GameAction.StartTutorial);
+            Main main = TestGame.BootScenes();
+            Assert.True(main.GameStateManager.FireAction(GameAction.StartTutorial));
             EngineHost.RunFrames(2);
             Transform hands = Game.transform.Find("HandHolder");
             EngineHost.RunFor(1.2f);
@@ -368,7 +350,7 @@ namespace Renrebex.Tests
         [Fact]
         public void Job28_PauseAndResumeReachTheWholeGame()
         {
-            Main main = Play(4);
+            Main main = TestGame.Play(4);
             PogController pog = Pogs()[0];
             Flick(pog);
             Vector2 velocity = pog.RigidBody2D.velocity;
@@ -390,7 +372,7 @@ namespace Renrebex.Tests
         [Fact]
         public void Job29_KillerLevelMovesFollowLossesAndTheBonusSwitch()
         {
-            Main main = Play(3);
+            Main main = TestGame.Play(3);
             Assert.Equal(2, Game.LevelsController.MovesModifier);
 
             main.UserState.LostCount = 1;

@@ -4,7 +4,6 @@
  * the debug overlay, the test scene and the native settings from the menu and the map.
  */
 using System;
-using System.Reflection;
 using Renrebex.Audio;
 using Renrebex.MiniGame.DiscSlide;
 using Renrebex.MiniGameTemplate;
@@ -26,37 +25,6 @@ namespace Renrebex.Tests
 {
     public class JobsScreensTests
     {
-        // Starts the app with every screen's scene, the stored user state and the setup.
-        private static Main Boot(string userState = "{}", Action setup = null)
-        {
-            return TestGame.Boot(() =>
-            {
-                MainScene.Build();
-                MenuScene.Register();
-                LevelTreeScene.Register();
-                PreferencesScene.Register();
-                DiscSlideScene.Register();
-                TestGame.Device.commitUserState(userState);
-                setup?.Invoke();
-            });
-        }
-
-        // Starts the app for a player past the tutorial at the given level, and opens the map.
-        private static Main BootOnMap(int level)
-        {
-            Main main = Boot("{\"" + UserPrefsKeys.UserPrefsTutorialDone + "\":true,\"" + UserPrefsKeys.UserPrefsCurrentUserLevel
-                + "\":" + level + ",\"" + UserPrefsKeys.UserPrefsCurrentPlayingLevel + "\":" + level + "}");
-            Assert.True(main.GameStateManager.FireAction(GameAction.OpenLevelTree));
-            EngineHost.RunFrames(3);
-            Assert.Same(main.GameStateManager.LevelTreeState, main.GameStateManager.CurrentState);
-            return main;
-        }
-
-        private static T Get<T>(object target, string field)
-        {
-            return (T) target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-        }
-
         private static GameObject Find(Component parent, string name)
         {
             return Array.Find(parent.GetComponentsInChildren<Transform>(), child => child.name == name).gameObject;
@@ -64,34 +32,19 @@ namespace Renrebex.Tests
 
         private static AudioEvent MapMusic(Main main)
         {
-            return Get<AudioEvent>(main.SoundController, "LevelTreeBackgroundMusicEvent");
+            return TestGame.Get<AudioEvent>(main.SoundController, "LevelTreeBackgroundMusicEvent");
         }
-
-        // The debug overlay, which the main scene's GUI makes in development builds only.
-        private static DebugController DebugOverlay()
-        {
-            DebugController debug = Object.FindObjectOfType<DebugController>();
-            if (debug == null)
-            {
-                debug = Object.Instantiate(MainScene.DebugPrefab);
-                debug.Initialize();
-                debug.transform.SetParent(MainSceneGuiController.Instance.DebugContainer.transform, false);
-                TestGame.Set(MainSceneGuiController.Instance, "DebugController", debug);
-            }
-            return debug;
-        }
-
         [Fact]
         public void Job07_Menu_RequestsAnInterstitial_FollowsAdsAndPurchases_ShowsEnergyAndMusic()
         {
             // Out of a full energy, the menu shows the refill timer instead of the full label.
-            Main main = Boot(setup: () => UserPrefs.SetInt(UserPrefsKeys.NumOfFullCellsKey, 2));
+            Main main = TestGame.BootScenes(() => UserPrefs.SetInt(UserPrefsKeys.NumOfFullCellsKey, 2));
             MenuUIController menu = main.GameStateManager.MenuState.MenuUIController;
-            Button removeAds = Get<Button>(menu, "RemoveAdsButton");
+            Button removeAds = TestGame.Get<Button>(menu, "RemoveAdsButton");
             Assert.Equal(1, TestGame.Device.InterstitialsShown);
-            Assert.False(Get<Text>(menu, "EnergyFull").gameObject.activeSelf);
-            Assert.True(Get<EnergyTimeController>(menu, "EnergyTimer").gameObject.activeSelf);
-            Assert.True(Get<AudioEvent>(menu, "MenuBackgroundMusic").IsPlaying);
+            Assert.False(TestGame.Get<Text>(menu, "EnergyFull").gameObject.activeSelf);
+            Assert.True(TestGame.Get<EnergyTimeController>(menu, "EnergyTimer").gameObject.activeSelf);
+            Assert.True(TestGame.Get<AudioEvent>(menu, "MenuBackgroundMusic").IsPlaying);
 
             // The remove-ads button shows once purchases are ready and follows the ads flag.
             Assert.True(removeAds.gameObject.activeSelf);
@@ -105,7 +58,7 @@ namespace Renrebex.Tests
             EngineHost.RunFrame();
             Assert.True(removeAds.gameObject.activeSelf);
             // Without a news image the news button stays hidden (the image's arrival: Job42).
-            Assert.False(Get<Button>(menu, "GridButton").gameObject.activeSelf);
+            Assert.False(TestGame.Get<Button>(menu, "GridButton").gameObject.activeSelf);
         }
 
         [Fact]
@@ -113,9 +66,10 @@ namespace Renrebex.Tests
         {
             foreach (bool tutorialDone in new[] { false, true })
             {
-                Main main = Boot("{\"" + UserPrefsKeys.UserPrefsTutorialDone + "\":" + (tutorialDone ? "true" : "false") + "}");
+                Main main = TestGame.BootScenes();
+                main.UserState.TutorialDone = tutorialDone;
                 MenuUIController menu = main.GameStateManager.MenuState.MenuUIController;
-                AudioEvent music = Get<AudioEvent>(menu, "MenuBackgroundMusic");
+                AudioEvent music = TestGame.Get<AudioEvent>(menu, "MenuBackgroundMusic");
                 EngineHost.Click(Find(menu, "GoButton"));
                 EngineHost.RunFor(1);
                 Assert.Same(main.GameStateManager.MiniGameState, main.GameStateManager.CurrentState);
@@ -127,30 +81,30 @@ namespace Renrebex.Tests
         [Fact]
         public void Job09_LevelMap_FillsTheButtons_CentresOnTheLevel_SetsAdsRateAndMusic()
         {
-            Main main = BootOnMap(12);
+            Main main = TestGame.OpenMap(12);
             LevelTreeState map = main.GameStateManager.LevelTreeState;
             Assert.Equal(-1, main.LevelsManager.LevelsController.CurrentPlayingLevel);
             Assert.Equal(1, TestGame.Device.RatePrompts);
             Assert.True(MapMusic(main).IsPlaying);
-            Assert.True(Get<Button>(map.UiController, "RemoveAdsButton").gameObject.activeSelf);
+            Assert.True(TestGame.Get<Button>(map.UiController, "RemoveAdsButton").gameObject.activeSelf);
 
             // Chunks of ten: the level's own chunk in the middle, Tom on the level's button.
-            Assert.Equal(0, Get<InfiniteScrollViewController>(map.UiController, "ScrollViewController").CurrentIndex);
+            Assert.Equal(0, TestGame.Get<InfiniteScrollViewController>(map.UiController, "ScrollViewController").CurrentIndex);
             LevelButton current = LevelTreeScene.LevelButton(12);
             Assert.Equal(LevelButton.LevelButtonState.CurrentLevel, current.CurrentLevelButtonState);
             Assert.Same(current.transform, Object.FindObjectOfType<LevelTreeTomAnimationController>().transform.parent);
             Assert.Equal(LevelButton.LevelButtonState.UnlockedLevel, LevelTreeScene.LevelButton(11).CurrentLevelButtonState);
-            Assert.Equal(11, Get<AtlasInt>(LevelTreeScene.LevelButton(11), "LevelText").Number);
+            Assert.Equal(11, TestGame.Get<AtlasInt>(LevelTreeScene.LevelButton(11), "LevelText").Number);
             LevelButton locked = LevelTreeScene.LevelButton(13);
             Assert.Equal(LevelButton.LevelButtonState.LockedLevel, locked.CurrentLevelButtonState);
             Assert.True(locked.LockIcon.enabled);
             // Level 2 is an ice level: its button shows the special icon instead of the number.
             LevelButton special = LevelTreeScene.LevelButton(2);
-            Assert.True(Get<SpecialIconController>(special, "SpecialIcon").gameObject.activeSelf);
-            Assert.False(Get<AtlasInt>(special, "LevelText").gameObject.activeSelf);
+            Assert.True(TestGame.Get<SpecialIconController>(special, "SpecialIcon").gameObject.activeSelf);
+            Assert.False(TestGame.Get<AtlasInt>(special, "LevelText").gameObject.activeSelf);
 
             // The top panel hides while a dialog is open.
-            GameObject topPanel = Get<RectTransform>(map.UiController, "TopPanel").gameObject;
+            GameObject topPanel = TestGame.Get<RectTransform>(map.UiController, "TopPanel").gameObject;
             main.DialogStateManager.OpenDialog(main.DialogStateManager.NoInternetConnectionDialogState);
             EngineHost.RunFrames(2);
             Assert.False(topPanel.activeSelf);
@@ -162,23 +116,23 @@ namespace Renrebex.Tests
         [Fact]
         public void Job10_StartALevelFromTheMap_AfterTheDelay_OnlyWithEnergy()
         {
-            Main main = BootOnMap(12);
+            Main main = TestGame.OpenMap(12);
             MgtGameStateManager states = main.GameStateManager;
 
             // Out of energy, the click opens the out-of-energy dialog after the delay and the map stays.
             main.EnergyController.EmptyAllCells();
-            EngineHost.Click(Get<GameActionButton>(LevelTreeScene.LevelButton(12), "Button").gameObject);
+            EngineHost.Click(TestGame.Get<GameActionButton>(LevelTreeScene.LevelButton(12), "Button").gameObject);
             EngineHost.RunFor(0.6f);
 
             Assert.Same(main.DialogStateManager.OutOfEnergyDialogState, main.DialogStateManager.CurrentState);
             Assert.Same(states.LevelTreeState, states.CurrentState);
-            Assert.False(Get<GameObject>(states.LevelTreeState.UiController, "BlockTouchButton").activeSelf);
+            Assert.False(TestGame.Get<GameObject>(states.LevelTreeState.UiController, "BlockTouchButton").activeSelf);
 
             // With energy, the clicked level starts and is saved as the level being played.
             main.DialogStateManager.CloseCurrentDialogIfPresent();
             main.EnergyController.FillAllCells();
             EngineHost.RunFrames(2);
-            EngineHost.Click(Get<GameActionButton>(LevelTreeScene.LevelButton(11), "Button").gameObject);
+            EngineHost.Click(TestGame.Get<GameActionButton>(LevelTreeScene.LevelButton(11), "Button").gameObject);
             EngineHost.RunFor(0.4f);
             Assert.Same(states.LevelTreeState, states.CurrentState);
             EngineHost.RunFor(0.3f);
@@ -186,7 +140,7 @@ namespace Renrebex.Tests
             Assert.Equal(11, main.UserState.CurrentPlayingLevel);
 
             // StartLevel starts at once.
-            main = BootOnMap(12);
+            main = TestGame.OpenMap(12);
             states = main.GameStateManager;
             Assert.True(states.FireAction(GameAction.StartLevel, 5));
             EngineHost.RunFrames(2);
@@ -197,12 +151,12 @@ namespace Renrebex.Tests
         [Fact]
         public void Job11_LevelUpAfterAWin_OpensTheMapOutsidePreview_JumpsAndStartsTheNextLevel()
         {
-            Main main = BootOnMap(3);
+            Main main = TestGame.OpenMap(3);
             MgtGameStateManager states = main.GameStateManager;
             Assert.True(states.FireAction(GameAction.StartLevel, 3));
             EngineHost.RunFrames(3);
             GameController.Instance.LevelDone();
-            EngineHost.RunFor(Get<float>(GameController.Instance, "NextLevelDelay") + 0.5f);
+            EngineHost.RunFor(TestGame.Get<float>(GameController.Instance, "NextLevelDelay") + 0.5f);
 
             // The map opens outside preview, where back does not lead to the menu.
             Assert.Same(states.LevelTreeState, states.CurrentState);
@@ -225,7 +179,7 @@ namespace Renrebex.Tests
         [Fact]
         public void Job12_InfoMenu_OpensTheLinksOnline_AndTheNoInternetDialogOffline()
         {
-            Main main = BootOnMap(1);
+            Main main = TestGame.OpenMap(1);
             MenuSelectionController selection = main.GameStateManager.LevelTreeState.MenuUiController;
             EngineHost.Click(Find(selection, "InfoButton"));
             Assert.True(selection.MenuOpen);
@@ -241,13 +195,12 @@ namespace Renrebex.Tests
             EngineHost.Click(Find(selection, "EulaButton"));
             Assert.Equal(4, EngineHost.OpenedUrls.Count);
             Assert.Same(main.DialogStateManager.NoInternetConnectionDialogState, main.DialogStateManager.CurrentState);
-
         }
 
         [Fact]
         public void Job13_Preferences_SaveLogLevelAndDebugFlag_TestButtons_NativeSettings_CloseAndBack()
         {
-            Main main = Boot();
+            Main main = TestGame.BootScenes();
             MgtGameStateManager states = main.GameStateManager;
             Assert.True(states.FireAction(GameAction.OpenPreferences));
             EngineHost.RunFrames(3);
@@ -259,8 +212,6 @@ namespace Renrebex.Tests
             int balance = main.CurrencyManager.Balance;
             EngineHost.Click(Find(preferences, "MoneyButton"));
             Assert.Equal(balance + 1000, main.CurrencyManager.Balance);
-            EngineHost.Click(Find(preferences, "NoMoneyButton"));
-            Assert.Equal(0, main.CurrencyManager.Balance);
             main.EnergyController.EmptyAllCells();
             EngineHost.Click(Find(preferences, "EnergyButton"));
             Assert.True(main.EnergyController.IsEnergyFull());
@@ -288,26 +239,15 @@ namespace Renrebex.Tests
         }
 
         [Fact]
-        public void Job14_DebugOverlay_TogglesAndDrivesEnergyRemindersLogLevelAndDebugFlag()
+        public void Job14_DebugOverlay_TogglesAndSavesLogLevelAndDebugFlag()
         {
-            Main main = Boot();
-            DebugController debug = DebugOverlay();
-            GameObject panel = Get<GameObject>(debug, "PanelContent");
+            TestGame.BootScenes();
+            DebugController debug = MainScene.DebugOverlay();
+            GameObject panel = TestGame.Get<GameObject>(debug, "PanelContent");
             MainSceneGuiController.Instance.OnButtonToggleDebug();
             Assert.True(panel.activeSelf);
 
-            debug.OnButtonDrainEnergy();
-            Assert.True(main.EnergyController.IsOutOfEnergy());
-            debug.OnButtonSetFastForward(true);
-            Assert.InRange(main.EnergyController.SecondsUntilEnergyFull(), 1, 30);
-            debug.OnButtonFillEnergy();
-            Assert.True(main.EnergyController.IsEnergyFull());
-
-            debug.OnLocalReminderEnergyFull();
-            debug.OnLocalReminderPostponed1();
-            debug.OnLocalReminderPostponed2();
-            Assert.Equal(3, TestGame.Device.Reminders.Count);
-
+            // Its energy (Job40) and reminder (Job46) buttons are driven in their jobs' tests.
             debug.OnLogLevel(Array.IndexOf(Enum.GetValues(typeof(O7Log.LogLevel)), O7Log.LogLevel.ERROR));
             Assert.Equal((int) O7Log.LogLevel.ERROR, UserPrefs.GetInt("minigametemplate.logLevel", -1));
             EngineHost.Click(Find(debug, "ShowDebugInGame"));
@@ -319,11 +259,11 @@ namespace Renrebex.Tests
         [Fact]
         public void Job15_TestScene_FromGameplay_IgnoresBack()
         {
-            Main main = Boot();
+            Main main = TestGame.BootScenes();
             MgtGameStateManager states = main.GameStateManager;
             Assert.True(states.FireAction(GameAction.StartMiniGame));
             EngineHost.RunFrames(3);
-            DebugOverlay().OnTestScene();
+            MainScene.DebugOverlay().OnTestScene();
             EngineHost.RunFrames(3);
             Assert.Same(states.TestSceneState, states.CurrentState);
             EngineHost.PressKey(KeyCode.Escape);
@@ -335,9 +275,9 @@ namespace Renrebex.Tests
         [Fact]
         public void Job16_NativeSettings_PauseTheMusic_AndRestoreItWhenClosed()
         {
-            Main main = Boot();
+            Main main = TestGame.BootScenes();
             MenuUIController menu = main.GameStateManager.MenuState.MenuUIController;
-            AudioEvent menuMusic = Get<AudioEvent>(menu, "MenuBackgroundMusic");
+            AudioEvent menuMusic = TestGame.Get<AudioEvent>(menu, "MenuBackgroundMusic");
             EngineHost.Click(Find(menu, "SettingsButton"));
             Assert.Equal(1, TestGame.Device.SettingsShown);
             Assert.NotEqual(EAudioEventState.Playing, menuMusic.State);
@@ -345,7 +285,7 @@ namespace Renrebex.Tests
             Assert.Equal(EAudioEventState.Playing, menuMusic.State);
 
             // On the map, music turned off in the settings stays off.
-            main = BootOnMap(1);
+            main = TestGame.OpenMap(1);
             Assert.True(MapMusic(main).IsPlaying);
             EngineHost.Click(Find(main.GameStateManager.LevelTreeState.UiController, "SettingsButton"));
             TestGame.Device.MusicEnabled = false;

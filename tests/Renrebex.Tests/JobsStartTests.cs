@@ -9,7 +9,6 @@ using Renrebex.MiniGameTemplate;
 using Renrebex.MiniGameTemplate.GameState;
 using Renrebex.MiniGameTemplate.GameState.DialogState;
 using Renrebex.Util;
-using StateManagement;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
@@ -20,23 +19,6 @@ namespace Renrebex.Tests
 {
     public class JobsStartTests
     {
-        /// <summary>
-        /// Boots with the main and gameplay scenes and plays the level, as the level map starts it.
-        /// </summary>
-        private static Main Play(int level)
-        {
-            Main main = TestGame.Boot(() =>
-            {
-                MainScene.Build();
-                MenuScene.Register();
-                DiscSlideScene.Register();
-            });
-            main.UserState.TutorialDone = true;
-            main.LevelsManager.LevelsController.CurrentPlayingLevel = level;
-            Assert.True(main.GameStateManager.FireAction(GameAction.StartLevel));
-            return main;
-        }
-
         private static Touch Finger(Vector2 position, TouchPhase phase)
         {
             return new Touch { fingerId = 0, position = position, phase = phase };
@@ -53,8 +35,9 @@ namespace Renrebex.Tests
             device.commitUserState("{\"" + UserPrefsKeys.UserPrefsTutorialDone + "\":true}");
             UserPrefs.SetInt("minigametemplate.logLevel", (int) O7Log.LogLevel.WARN);
             UserPrefs.SetInt("balance", 250);
+            // One cell full and the next filling for 45 minutes: the time away fills it (30 minutes a cell).
             UserPrefs.SetInt(UserPrefsKeys.NumOfFullCellsKey, 1);
-            UserPrefs.SetInt(UserPrefsKeys.CellFillStartTimeKey, (int) System.DateTimeOffset.UtcNow.ToUnixTimeSeconds());
+            UserPrefs.SetInt(UserPrefsKeys.CellFillStartTimeKey, (int) System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 45 * 60);
             MgtGameStateManager.BlockUpdatesOnStart = true;
             TestGame.OnSceneLoad("MainScene", () =>
             {
@@ -89,7 +72,7 @@ namespace Renrebex.Tests
             Assert.True(main.AdManager.AdsEnabled);
             Assert.True(device.BannerVisible);
             Assert.Equal(250, main.CurrencyManager.Balance);
-            Assert.Equal(1, main.EnergyController.NumOfFullCells);
+            Assert.Equal(2, main.EnergyController.NumOfFullCells);
 
             Assert.Same(main.GameStateManager.MenuState, main.GameStateManager.CurrentState);
             Assert.Same(Object.FindObjectOfType<MenuUIController>(), main.GameStateManager.MenuState.MenuUIController);
@@ -98,12 +81,7 @@ namespace Renrebex.Tests
         [Fact]
         public void Job02_FrameLoop_AdvancesTheStateMachines_ThenEnergyAndTheAdCounter()
         {
-            Main main = TestGame.Boot(() =>
-            {
-                MainScene.Build();
-                MenuScene.Register();
-                MgtGameStateManager.BlockUpdatesOnStart = true;
-            });
+            Main main = TestGame.BootScenes(() => MgtGameStateManager.BlockUpdatesOnStart = true);
             MgtGameStateManager game = main.GameStateManager;
             List<int> filling = new List<int>();
             main.EnergyController.OnCellProgressUpdated += (cell, progress) => filling.Add(cell);
@@ -133,19 +111,26 @@ namespace Renrebex.Tests
             EngineHost.RunFrame();
             Assert.Same(main.DialogStateManager.NoInternetConnectionDialogState, main.DialogStateManager.CurrentState);
 
-            // An action taken in one frame leaves the next frame free for another.
-            Assert.True(game.FireAction(GameAction.OpenPreferences));
-            Assert.True(StateManager.ActionTriggeredInUpdate);
+            // One action is taken per update; the update's end frees the next.
+            Assert.True(game.FireAction(GameAction.DisableAds));
+            Assert.False(game.FireAction(GameAction.OpenPreferences));
             EngineHost.RunFrame();
-            Assert.False(StateManager.ActionTriggeredInUpdate);
-            EngineHost.RunFrames(2);
+
+            // A change that loads a level refuses actions until the level is in; the scene state
+            // machine follows it.
+            Assert.True(game.FireAction(GameAction.OpenPreferences));
+            EngineHost.RunFrame();
+            Assert.Same(game.MenuState, game.CurrentState);
+            Assert.False(game.FireAction(GameAction.Close));
+            EngineHost.RunFrame();
             Assert.Same(game.PreferencesState, game.CurrentState);
+            Assert.Same(main.SceneStateManager.AngelaHideSceneState, main.SceneStateManager.CurrentState);
         }
 
         [Fact]
         public void Job03_PauseAndResume_MarkTheInterstitial_CloseTheNativeDialog_AndSetReminders()
         {
-            Main main = TestGame.Boot(() => { MainScene.Build(); MenuScene.Register(); });
+            Main main = TestGame.BootScenes();
             MgtDialogStateManager dialogs = main.DialogStateManager;
             Assert.True(dialogs.OpenDialog(dialogs.NoInternetConnectionDialogState));
             EngineHost.RunFrame();
@@ -170,7 +155,7 @@ namespace Renrebex.Tests
         [Fact]
         public void Job04_BackButton_GoesToTheOpenDialog_ElseTheRunningMiniGame()
         {
-            Main main = Play(2);
+            Main main = TestGame.Play(2);
             EngineHost.RunFrames(3);
             Assert.Same(main.MiniGameStateManager.MiniGamePlayState, main.MiniGameStateManager.CurrentState);
 
@@ -192,28 +177,23 @@ namespace Renrebex.Tests
         [Fact]
         public void Job05_Quit_BackInTheMenuChangesToNoState_AndQuitsTheApp()
         {
-            Main main = TestGame.Boot(MenuScene.Register);
-            MgtGameStateManager game = main.GameStateManager;
-
-            // Back on another screen changes to a state, which does not quit.
-            Assert.True(game.FireAction(GameAction.OpenPreferences));
-            EngineHost.RunFrames(2);
-            EngineHost.PressKey(KeyCode.Escape);
-            EngineHost.RunFrames(3);
-            Assert.Same(game.MenuState, game.CurrentState);
-            Assert.False(EngineHost.QuitRequested);
-
+            // Back elsewhere changes to a state (Job13); back in the menu changes to none.
+            Main main = TestGame.Boot();
             EngineHost.PressKey(KeyCode.Escape);
             EngineHost.RunFrame();
-            Assert.Null(game.CurrentState);
+            Assert.Null(main.GameStateManager.CurrentState);
+            Assert.Same(main.GameStateManager.MenuState, main.GameStateManager.PreviousState);
             Assert.True(EngineHost.QuitRequested);
         }
 
         [Fact]
         public void Job06_TouchRouting_ByPriority_BlockedUnderDialogsAndAfterALevelLoad()
         {
-            Main main = Play(2);
+            Main main = TestGame.BootScenes();
             MgtDialogStateManager dialogs = main.DialogStateManager;
+            main.UserState.TutorialDone = true;
+            main.LevelsManager.LevelsController.CurrentPlayingLevel = 2;
+            Assert.True(main.GameStateManager.FireAction(GameAction.StartLevel));
             // The screen point of the level's disc at (-1.5, -2), under the scene's camera.
             Vector2 disc = new Vector2(252, 576);
             EngineHost.RunFrame();

@@ -3,7 +3,8 @@
  * device stand-in is installed on Android, the build scenes are set, and Main is created as the
  * main scene holds it. A few frames then let the game state manager enter its first state. Scenes load
  * empty, so a test builds a scene's objects with OnSceneLoad, as the scene file holds them, and
- * sets their serialized fields with Set.
+ * sets and reads their serialized fields with Set and Get. BootScenes registers every scene's
+ * builder; Play and OpenMap then start a level or open the map for a player past the tutorial.
  */
 using System;
 using System.IO;
@@ -14,6 +15,7 @@ using StateManagement;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
+using Xunit;
 
 namespace Renrebex.Tests
 {
@@ -67,17 +69,75 @@ namespace Renrebex.Tests
         }
 
         /// <summary>
+        /// Boots with the main scene built and every screen's scene registered; setup runs after.
+        /// </summary>
+        public static Main BootScenes(Action setup = null)
+        {
+            return Boot(() =>
+            {
+                MainScene.Build();
+                MenuScene.Register();
+                LevelTreeScene.Register();
+                PreferencesScene.Register();
+                DiscSlideScene.Register();
+                if (setup != null)
+                {
+                    setup();
+                }
+            });
+        }
+
+        /// <summary>
+        /// Boots with every scene for a player past the tutorial and starts the level from the menu.
+        /// </summary>
+        public static Main Play(int level, Action setup = null)
+        {
+            Main main = BootScenes(setup);
+            main.UserState.TutorialDone = true;
+            main.LevelsManager.LevelsController.CurrentPlayingLevel = level;
+            Assert.True(main.GameStateManager.FireAction(GameAction.StartLevel));
+            EngineHost.RunFrames(2);
+            return main;
+        }
+
+        /// <summary>
+        /// Boots with every scene for a player past the tutorial at the level, and opens the map.
+        /// </summary>
+        public static Main OpenMap(int level)
+        {
+            Main main = BootScenes(() => Device.commitUserState("{\"" + UserPrefsKeys.UserPrefsTutorialDone + "\":true,\""
+                + UserPrefsKeys.UserPrefsCurrentUserLevel + "\":" + level + ",\"" + UserPrefsKeys.UserPrefsCurrentPlayingLevel + "\":" + level + "}"));
+            Assert.True(main.GameStateManager.FireAction(GameAction.OpenLevelTree));
+            EngineHost.RunFrames(3);
+            Assert.Same(main.GameStateManager.LevelTreeState, main.GameStateManager.CurrentState);
+            return main;
+        }
+
+        /// <summary>
         /// Sets a serialized field by name, as the scene or prefab file sets it.
         /// </summary>
         public static T Set<T>(T target, string field, object value)
+        {
+            Field(target, field).SetValue(target, value);
+            return target;
+        }
+
+        /// <summary>
+        /// Reads a serialized field by name.
+        /// </summary>
+        public static T Get<T>(object target, string field)
+        {
+            return (T) Field(target, field).GetValue(target);
+        }
+
+        private static FieldInfo Field(object target, string field)
         {
             for (Type type = target.GetType(); type != null; type = type.BaseType)
             {
                 FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 if (info != null)
                 {
-                    info.SetValue(target, value);
-                    return target;
+                    return info;
                 }
             }
             throw new MissingFieldException(target.GetType().Name, field);

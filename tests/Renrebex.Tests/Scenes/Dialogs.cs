@@ -6,7 +6,6 @@
  * MainScene.Build calls Register.
  */
 using System;
-using Renrebex.MiniGame.DiscSlide;
 using Renrebex.MiniGameTemplate;
 using Renrebex.MiniGameTemplate.GameState.DialogState;
 using Renrebex.MiniGameTemplate.UI.Controller.Dialog;
@@ -46,7 +45,7 @@ namespace Renrebex.Tests
                 Field(dialog, "EnergyUiController", MenuScene.EnergyView(dialog.gameObject));
                 Field(dialog, "RestarButtonAnimator", dialog.gameObject.AddComponent<Animator>());
                 Field(dialog, "LevelNumber", Add<AtlasInt>(dialog, "LevelNumber"));
-                Field(dialog, "HeartController", Cell(dialog.gameObject, "Heart"));
+                Field(dialog, "HeartController", MenuScene.EnergyCell(dialog.gameObject, "Heart"));
                 Field(dialog, "FirstLevelNumber", Add<AtlasImage>(dialog, "FirstLevelNumber"));
                 Field(dialog, "LevelNumberShine", Add<AtlasImage>(dialog, "LevelNumberShine"));
                 Field(dialog, "LevelReachedText", Add<Text>(dialog, "LevelReachedText"));
@@ -132,16 +131,6 @@ namespace Renrebex.Tests
             {
                 Field(dialog, field, MainScene.Child(parent, field).AddComponent<DialogActionButton>());
             }
-        }
-
-        private static EnergyCellController Cell(GameObject parent, string name)
-        {
-            GameObject cell = MainScene.Child(parent, name);
-            cell.AddComponent<RectTransform>();
-            EnergyCellController controller = cell.AddComponent<EnergyCellController>();
-            TestGame.Set(controller, "FillImage", Add<Image>(controller, "FillImage"));
-            TestGame.Set(controller, "Animator", cell.AddComponent<Animator>());
-            return controller;
         }
     }
 }

@@ -31,40 +31,40 @@ namespace Renrebex.Tests
         {
             GameObject scene = new GameObject("DiscSlide");
             scene.SetActive(false);
-            Camera camera = Child(scene, "Main Camera", "MainCamera").AddComponent<Camera>();
+            Camera camera = MainScene.Child(scene, "Main Camera", "MainCamera").AddComponent<Camera>();
             camera.transform.position = new Vector3(0, 0, -10);
             CameraShake shake = camera.gameObject.AddComponent<CameraShake>();
             Camera uiCamera = Part<Camera>(scene, null, "UiCamera");
 
-            GameObject root = Child(scene, "GameController");
+            GameObject root = MainScene.Child(scene, "GameController");
             GameController game = root.AddComponent<GameController>();
             game.CameraController = camera.gameObject.AddComponent<CameraController>();
             game.BackgroundController = Part<BackgroundController>(scene, null, "Background");
             game.PlayerController = Part<PlayerController>(root, null, "PlayerController");
             game.LevelGenerator = Part<LevelGenerator>(root, null, "LevelGenerator");
             game.IndicatorController = Part<IndicatorController>(root, null, "Indicator");
-            Set(game.IndicatorController, "Arrow", Child(game.IndicatorController.gameObject, "Arrow"));
+            TestGame.Set(game.IndicatorController, "Arrow", MainScene.Child(game.IndicatorController.gameObject, "Arrow"));
             game.TouchController = Part<TouchController>(root, null, "TouchController");
-            Set(game.TouchController, "Camera", camera);
-            Set(game.TouchController, "Indicator", game.IndicatorController);
+            TestGame.Set(game.TouchController, "Camera", camera);
+            TestGame.Set(game.TouchController, "Indicator", game.IndicatorController);
             game.SoundController = BuildSounds(root);
             TutorialController tutorial = game.TutorialController = Part<TutorialController>(root, null, "TutorialController");
-            Set(tutorial, "TutorialHandPrefab", Prefab(Asset("TutorialHand")));
+            TestGame.Set(tutorial, "TutorialHandPrefab", Prefab(Asset("TutorialHand")));
             GameObject handPressed = Asset("TutorialHandPressed");
             Renderer(handPressed, "Finger");
-            Set(tutorial, "TutorialHandPressedPrefab", Prefab(handPressed));
-            Set(tutorial, "HandHolder", Child(root, "HandHolder"));
-            Set(tutorial, "PullCurve", Linear());
+            TestGame.Set(tutorial, "TutorialHandPressedPrefab", Prefab(handPressed));
+            TestGame.Set(tutorial, "HandHolder", MainScene.Child(root, "HandHolder"));
+            TestGame.Set(tutorial, "PullCurve", Linear());
             game.VfxController = BuildVfx(root, shake, Renderer(game.BackgroundController.gameObject, "Graphics"));
             game.MariachiCostumePS = Part<ParticleSystem>(root, null, "MariachiCostumePS");
             game.ScreenDimmerAnimator = Part<Animator>(root, null, "ScreenDimmer");
             ChromaticAbberation aberration = game.ChromaticAbberation = Part<ChromaticAbberation>(root, null, "ChromaticAbberation");
-            Set(aberration, "chromaticAbberationShader", Shader.Find("ChromaticAbberation"));
-            Set(aberration, "mainCamera", camera);
+            TestGame.Set(aberration, "chromaticAbberationShader", Shader.Find("ChromaticAbberation"));
+            TestGame.Set(aberration, "mainCamera", camera);
             Part<RawImage>(aberration.gameObject, aberration, "postProcessImage");
-            Set(aberration, "trailMaterial", new Material(Shader.Find("Trail")));
+            TestGame.Set(aberration, "trailMaterial", new Material(Shader.Find("Trail")));
             game.BubblesEndLevelMaterial = new Material(Shader.Find("Bubbles"));
-            Set(game, "DebugControllerPrefab", MainScene.DebugPrefab);
+            TestGame.Set(game, "DebugControllerPrefab", MainScene.DebugPrefab);
             game.LaunchForceCurve = Linear();
             game.minX = -2.5f;
             game.maxX = 2.5f;
@@ -74,7 +74,7 @@ namespace Renrebex.Tests
 
             game.PogsPool = Pool<PogsPool>(root, game.pogPrefab = BuildPog());
             PickupSplitterController splitter = Pickup<PickupSplitterController>("PickupSplitter", Tags.PickupSplitter);
-            Set(splitter, "FloatEffect", splitter.transform.GetChild(0).gameObject.AddComponent<FloatEffect>());
+            TestGame.Set(splitter, "FloatEffect", splitter.transform.GetChild(0).gameObject.AddComponent<FloatEffect>());
             splitter.transform.GetChild(0).gameObject.AddComponent<SplitterEyeAnimationController>();
             game.PickupsSplitterPool = Pool<PickupsSplitterPool>(root, game.pickupPrefab = splitter);
             game.PickupsMariachiPool = Pool<PickupsMariachiPool>(root, Pickup<PickupMariachiController>("PickupMariachi", Tags.PickupMariachi));
@@ -89,8 +89,8 @@ namespace Renrebex.Tests
 
             UIController gui;
             game.MyUiController = BuildUi(scene, camera, uiCamera, out gui);
-            MiniGameController miniGame = Child(scene, "MiniGameController").AddComponent<MiniGameController>();
-            Set(miniGame, "GameController", game);
+            MiniGameController miniGame = MainScene.Child(scene, "MiniGameController").AddComponent<MiniGameController>();
+            TestGame.Set(miniGame, "GameController", game);
             miniGame.GameOverDelay = 1f;
             miniGame.Gui = gui;
             scene.SetActive(true);
@@ -103,10 +103,10 @@ namespace Renrebex.Tests
                 "CollidePogPog", "CollidePogWall", "CollidePogIce", "CollidePogIceBreak", "SplitPog", "LevelStart",
                 "LevelComplete", "MovesLeft3", "MovesLeft2", "MovesLeft1", "HitOil", "HitChilli", "MariachiEnd" })
             {
-                Set(Part<AudioEventObject>(sounds.gameObject, sounds, sound), "Data", new AudioEventData());
+                TestGame.Set(Part<AudioEventObject>(sounds.gameObject, sounds, sound), "Data", new AudioEventData());
             }
-            Set(sounds, "MariachiLoopData", new AudioEventData { LoopMode = ELoopMode.LoopSingle });
-            Set(sounds, "VeclocityVolumeCurve", Linear());
+            TestGame.Set(sounds, "MariachiLoopData", new AudioEventData { LoopMode = ELoopMode.LoopSingle });
+            TestGame.Set(sounds, "VeclocityVolumeCurve", Linear());
             sounds.BackgroundMusic = new AudioClip();
             return sounds;
         }
@@ -118,22 +118,22 @@ namespace Renrebex.Tests
             {
                 Part<ParticleSystem>(vfx.gameObject, vfx, system);
             }
-            Set(vfx, "CameraShake", shake);
+            TestGame.Set(vfx, "CameraShake", shake);
             ScreenFlash flash = Part<ScreenFlash>(vfx.gameObject, vfx, "ScreenFlash");
-            Set(flash, "Curve", Linear());
-            Set(flash, "Image", flash.gameObject.AddComponent<Image>());
-            Set(vfx, "backgroundRenderer", background);
+            TestGame.Set(flash, "Curve", Linear());
+            TestGame.Set(flash, "Image", flash.gameObject.AddComponent<Image>());
+            TestGame.Set(vfx, "backgroundRenderer", background);
             Part<Image>(vfx.gameObject, vfx, "overlayImage");
             foreach (string field in new[] { "screenGlowAnimationCurve", "overlayAlphaAnimationCurve" })
             {
-                Set(vfx, field, Linear());
+                TestGame.Set(vfx, field, Linear());
             }
             return vfx;
         }
 
         private static MyUiController BuildUi(GameObject scene, Camera camera, Camera uiCamera, out UIController gui)
         {
-            GameObject canvas = Child(scene, "Canvas");
+            GameObject canvas = MainScene.Child(scene, "Canvas");
             canvas.AddComponent<Canvas>();
             canvas.AddComponent<CanvasScaler>().referenceResolution = new Vector2(1080, 1920);
             gui = canvas.AddComponent<UIController>();
@@ -147,29 +147,29 @@ namespace Renrebex.Tests
             Part<Text>(moveBar.gameObject, ui, "ProgressBarMovesText");
             ProgressBarPulsateController pulsate = Part<ProgressBarPulsateController>(moveBar.gameObject, ui, "ProgressBarPulsate");
             Part<AtlasImage>(pulsate.gameObject, pulsate, "AlertShine");
-            Set(pulsate, "ScaleCurve", Linear());
-            Set(pulsate, "ShineCurve", Linear());
+            TestGame.Set(pulsate, "ScaleCurve", Linear());
+            TestGame.Set(pulsate, "ShineCurve", Linear());
 
             ExtraMovesController extra = ui.ExtraMovesController = Part<ExtraMovesController>(canvas, null, "ExtraMoves");
             Text extraText = Part<Text>(extra.gameObject, extra, "ExtraMovesText");
-            Set(extra, "Localizer", extraText.gameObject.AddComponent<Localizer>());
-            Set(extra, "ExtraMovesAnimator", extraText.gameObject.AddComponent<Animator>());
-            Set(extra, "ExtraMovesLocalizerKey", "discslide.extraMoves");
+            TestGame.Set(extra, "Localizer", extraText.gameObject.AddComponent<Localizer>());
+            TestGame.Set(extra, "ExtraMovesAnimator", extraText.gameObject.AddComponent<Animator>());
+            TestGame.Set(extra, "ExtraMovesLocalizerKey", "discslide.extraMoves");
             Part<Text>(extra.gameObject, extra, "ComboText");
             Part<Animator>(extra.gameObject, extra, "ComboAnimator");
-            Set(extra, "CanvasRectTransform", canvas.GetComponent<RectTransform>());
-            Set(extra, "MainCamera", camera);
-            Set(extra, "GuiCamera", uiCamera);
-            Set(extra, "MovesBarPosition", moveBar);
-            Set(extra, "ProgressBarPulsateController", pulsate);
+            TestGame.Set(extra, "CanvasRectTransform", canvas.GetComponent<RectTransform>());
+            TestGame.Set(extra, "MainCamera", camera);
+            TestGame.Set(extra, "GuiCamera", uiCamera);
+            TestGame.Set(extra, "MovesBarPosition", moveBar);
+            TestGame.Set(extra, "ProgressBarPulsateController", pulsate);
 
             LevelNumberController number = ui.LevelNumberController = Part<LevelNumberController>(canvas, null, "LevelNumber");
             foreach (string text in new[] { "NewLevelText", "NewLevelLabel", "CurrentLevelText", "CurrentLevelLabel", "TutorialText" })
             {
                 Part<Text>(number.gameObject, number, text);
             }
-            Set(number, "LevelTextAnimator", number.gameObject.AddComponent<Animator>());
-            Set(number, "LevelTextColors", new[] { Color.white, Color.black });
+            TestGame.Set(number, "LevelTextAnimator", number.gameObject.AddComponent<Animator>());
+            TestGame.Set(number, "LevelTextColors", new[] { Color.white, Color.black });
             return ui;
         }
 
@@ -186,7 +186,7 @@ namespace Renrebex.Tests
             controller.ObjectCollider = pog.AddComponent<CircleCollider2D>();
             controller.ObjectTrigger = pog.AddComponent<CircleCollider2D>();
             controller.ObjectTrigger.isTrigger = true;
-            Set(controller, "IcePolygonCollider", pog.AddComponent<PolygonCollider2D>());
+            TestGame.Set(controller, "IcePolygonCollider", pog.AddComponent<PolygonCollider2D>());
             controller.TouchCollider = Part<CircleCollider2D>(pog, null, "TouchCollider", Tags.PogTouch);
             ((CircleCollider2D)controller.TouchCollider).radius = 0.7f;
 
@@ -194,29 +194,29 @@ namespace Renrebex.Tests
             GameObject graphics = controller.Renderer.gameObject;
             controller.PogGraphicsTransform = graphics.transform;
             Part<TextMesh>(graphics, controller, "NumberText");
-            Set(controller, "SplitterStateGraphics", Child(graphics, "SplitterStateGraphics"));
+            TestGame.Set(controller, "SplitterStateGraphics", MainScene.Child(graphics, "SplitterStateGraphics"));
             Renderer jelly = Renderer(graphics, "JellyRenderer");
-            Set(controller, "JellyRenderer", jelly);
+            TestGame.Set(controller, "JellyRenderer", jelly);
             controller.JellySpringController = jelly.gameObject.AddComponent<JellySpringController>();
             JellyVfxController vfx = controller.JellyVfxController = jelly.gameObject.AddComponent<JellyVfxController>();
             vfx.PogController = controller;
             vfx.JellySpringController = controller.JellySpringController;
-            Set(vfx, "JellyRenderer", jelly);
-            Set(vfx, "glowRenderer", Renderer(graphics, "glowRenderer"));
+            TestGame.Set(vfx, "JellyRenderer", jelly);
+            TestGame.Set(vfx, "glowRenderer", Renderer(graphics, "glowRenderer"));
             foreach (string system in new[] { "refractionTrailPS", "glowTrailPS", "finalMergePS1", "finalMergePS2", "finalMergePS3", "RocketTrailPS", "RocketShakePS" })
             {
                 Part<ParticleSystem>(graphics, vfx, system);
             }
-            Set(vfx, "pogTypeColorMap", new[] { new PogTypeColorMap { PogType = PogType.GREEN } });
+            TestGame.Set(vfx, "pogTypeColorMap", new[] { new PogTypeColorMap { PogType = PogType.GREEN } });
 
-            Set(controller, "IceGraphics", Renderer(pog, "IceGraphics"));
+            TestGame.Set(controller, "IceGraphics", Renderer(pog, "IceGraphics"));
             foreach (string textures in new[] { "IceTexturesArray", "IceAlphasArray" })
             {
-                Set(controller, textures, new Texture[] { new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1) });
+                TestGame.Set(controller, textures, new Texture[] { new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1) });
             }
             foreach (string curve in new[] { "shrinkAnimationCurve", "SplitAnimationCurve", "TouchAnimationCurve" })
             {
-                Set(controller, curve, Linear());
+                TestGame.Set(controller, curve, Linear());
             }
 
             controller.MariachiController = pog.AddComponent<MariachiController>();
@@ -224,12 +224,12 @@ namespace Renrebex.Tests
             controller.RocketController = pog.AddComponent<RocketController>();
             foreach (Component part in new Component[] { controller.MariachiController, controller.OilController, controller.RocketController })
             {
-                Set(part, "PogController", controller);
+                TestGame.Set(part, "PogController", controller);
             }
-            Set(controller.RocketController, "MaxVelocity", 10f);
-            Set(controller.RocketController, "RocketForce", 20f);
-            Set(controller.RocketController, "ShakeCurve", Linear());
-            Set(controller.RocketController, "OrientCurve", Linear());
+            TestGame.Set(controller.RocketController, "MaxVelocity", 10f);
+            TestGame.Set(controller.RocketController, "RocketForce", 20f);
+            TestGame.Set(controller.RocketController, "ShakeCurve", Linear());
+            TestGame.Set(controller.RocketController, "OrientCurve", Linear());
             Prefab(pog);
             return controller;
         }
@@ -240,7 +240,7 @@ namespace Renrebex.Tests
             TPickup controller = pickup.AddComponent<TPickup>();
             controller.ObjectCollider = pickup.AddComponent<CircleCollider2D>();
             controller.ObjectCollider.isTrigger = true;
-            Set(controller, "Renderer", Renderer(pickup, "Graphics"));
+            TestGame.Set(controller, "Renderer", Renderer(pickup, "Graphics"));
             Prefab(pickup);
             return controller;
         }
@@ -253,7 +253,7 @@ namespace Renrebex.Tests
             controller.Guitar = Renderer(costume, "Guitar").gameObject;
             controller.Mustache = Renderer(costume, "Mustache").gameObject;
             controller.SequencerSequence = costume.AddComponent<SequencerSequence>();
-            Set(controller.SequencerSequence, "Parameters",
+            TestGame.Set(controller.SequencerSequence, "Parameters",
                 new List<SequencerSequence.Parameter> { new SequencerSequence.Parameter { Name = "parent" } });
             Prefab(costume);
             return controller;
@@ -272,7 +272,7 @@ namespace Renrebex.Tests
         /// </summary>
         private static GameObject Asset(string name, string tag = "Untagged")
         {
-            GameObject asset = Child(null, name, tag);
+            GameObject asset = MainScene.Child(null, name, tag);
             asset.SetActive(false);
             asset.AddComponent<MeshRenderer>();
             return asset;
@@ -298,27 +298,12 @@ namespace Renrebex.Tests
         /// </summary>
         private static T Part<T>(GameObject parent, object owner, string name, string tag = "Untagged") where T : Component
         {
-            T part = Child(parent, name, tag).AddComponent<T>();
+            T part = MainScene.Child(parent, name, tag).AddComponent<T>();
             if (owner != null)
             {
-                Set(owner, name, part);
+                TestGame.Set(owner, name, part);
             }
             return part;
-        }
-
-        private static GameObject Child(GameObject parent, string name, string tag = "Untagged")
-        {
-            GameObject child = new GameObject(name) { tag = tag };
-            if (parent != null)
-            {
-                child.transform.SetParent(parent.transform, false);
-            }
-            return child;
-        }
-
-        private static void Set(object target, string field, object value)
-        {
-            TestGame.Set(target, field, value);
         }
 
         private static AnimationCurve Linear()

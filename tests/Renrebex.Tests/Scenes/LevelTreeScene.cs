@@ -6,7 +6,6 @@
  * A test registers it from TestGame.Boot's setup: TestGame.Boot(LevelTreeScene.Register).
  */
 using System.Collections.Generic;
-using Renrebex.Audio;
 using Renrebex.MiniGame.DiscSlide;
 using Renrebex.MiniGameTemplate;
 using Renrebex.MiniGameTemplate.UI;

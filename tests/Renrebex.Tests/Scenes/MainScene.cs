@@ -71,12 +71,31 @@ namespace Renrebex.Tests
         }
 
         /// <summary>
-        /// Creates a named child object under the parent.
+        /// The debug overlay, which the main scene's GUI makes in development builds only.
         /// </summary>
-        public static GameObject Child(GameObject parent, string name)
+        public static DebugController DebugOverlay()
         {
-            GameObject child = new GameObject(name);
-            child.transform.SetParent(parent.transform, false);
+            DebugController debug = Object.FindObjectOfType<DebugController>();
+            if (debug == null)
+            {
+                debug = Object.Instantiate(DebugPrefab);
+                debug.Initialize();
+                debug.transform.SetParent(MainSceneGuiController.Instance.DebugContainer.transform, false);
+                TestGame.Set(MainSceneGuiController.Instance, "DebugController", debug);
+            }
+            return debug;
+        }
+
+        /// <summary>
+        /// Creates a named, tagged child object under the parent (a root object without one).
+        /// </summary>
+        public static GameObject Child(GameObject parent, string name, string tag = "Untagged")
+        {
+            GameObject child = new GameObject(name) { tag = tag };
+            if (parent != null)
+            {
+                child.transform.SetParent(parent.transform, false);
+            }
             return child;
         }
     }

@@ -83,15 +83,24 @@ namespace Renrebex.Tests
             EnergyCellController[] cells = new EnergyCellController[3];
             for (int i = 0; i < cells.Length; i++)
             {
-                GameObject cell = MainScene.Child(energy.gameObject, "Cell" + i);
-                cell.AddComponent<RectTransform>();
-                cells[i] = cell.AddComponent<EnergyCellController>();
-                TestGame.Set(cells[i], "FillImage", MainScene.Child(cell, "FillImage").AddComponent<Image>());
-                TestGame.Set(cells[i], "Animator", cell.AddComponent<Animator>());
+                cells[i] = EnergyCell(energy.gameObject, "Cell" + i);
             }
             TestGame.Set(energy, "Cells", cells);
             TestGame.Set(energy, "CellScale", 1f);
             return energy;
+        }
+
+        /// <summary>
+        /// An energy cell with its fill image and animator.
+        /// </summary>
+        public static EnergyCellController EnergyCell(GameObject parent, string name)
+        {
+            GameObject cell = MainScene.Child(parent, name);
+            cell.AddComponent<RectTransform>();
+            EnergyCellController controller = cell.AddComponent<EnergyCellController>();
+            TestGame.Set(controller, "FillImage", MainScene.Child(cell, "FillImage").AddComponent<Image>());
+            TestGame.Set(controller, "Animator", cell.AddComponent<Animator>());
+            return controller;
         }
     }
 }
