@@ -73,6 +73,13 @@ public class MenuUIController : UIBehaviour
         StopBackgroundMusic();
     }
 
+    public void OnButtonPreferences()
+    {
+        Main.Instance.GameStateManager.FireAction(GameAction.OpenPreferences);
+
+        StopBackgroundMusic();
+    }
+
     public void RemoveADS()
     {
         Main.Instance.DialogStateManager.OpenDialog(

@@ -202,8 +202,11 @@ namespace Renrebex.Tests
         {
             Main main = TestGame.BootScenes();
             MgtGameStateManager states = main.GameStateManager;
-            Assert.True(states.FireAction(GameAction.OpenPreferences));
+            AudioEventData menuMusic = TestGame.Get<AudioEventData>(states.MenuState.MenuUIController, "MenuBackgroundMusicData");
+            EngineHost.Click(Find(states.MenuState.MenuUIController, "PreferencesButton"));
             EngineHost.RunFrames(3);
+            Assert.Same(states.PreferencesState, states.CurrentState);
+            Assert.Equal(0, Playing(menuMusic));
             PreferencesUIController preferences = Object.FindObjectOfType<PreferencesUIController>();
 
             preferences.SetLogLevel(Array.IndexOf(Enum.GetValues(typeof(O7Log.LogLevel)), O7Log.LogLevel.WARN));
@@ -224,6 +227,7 @@ namespace Renrebex.Tests
             EngineHost.PressKey(KeyCode.Escape);
             EngineHost.RunFrames(3);
             Assert.Same(states.MenuState, states.CurrentState);
+            Assert.Equal(1, Playing(menuMusic));
             Assert.IsType<RewardDialogState>(main.DialogStateManager.CurrentState);
             main.DialogStateManager.CloseCurrentDialogIfPresent();
 
@@ -284,14 +288,29 @@ namespace Renrebex.Tests
             EngineHost.RunFrame();
             Assert.Equal(EAudioEventState.Playing, menuMusic.State);
 
-            // On the map, music turned off in the settings stays off.
+            // On the map its music stops under the settings and comes back once; turned off, it stays off.
             main = TestGame.OpenMap(1);
-            Assert.True(MapMusic(main).IsPlaying);
-            EngineHost.Click(Find(main.GameStateManager.LevelTreeState.UiController, "SettingsButton"));
-            TestGame.Device.MusicEnabled = false;
+            GameObject settings = Find(main.GameStateManager.LevelTreeState.UiController, "SettingsButton");
+            EngineHost.Click(settings);
+            Assert.Equal(0, MapMusicPlaying(main));
             EngineHost.RunFrame();
-            Assert.Equal(1, TestGame.Device.SettingsShown);
-            Assert.Null(MapMusic(main));
+            Assert.Equal(1, MapMusicPlaying(main));
+            EngineHost.Click(settings);
+            TestGame.Device.MusicEnabled = false;
+            EngineHost.RunFrames(2);
+            Assert.Equal(2, TestGame.Device.SettingsShown);
+            Assert.Equal(0, MapMusicPlaying(main));
+        }
+
+        private static int MapMusicPlaying(Main main)
+        {
+            return Playing(TestGame.Get<AudioEventData>(main.SoundController, "LevelTreeBackgroundMusicData"));
+        }
+
+        private static int Playing(AudioEventData music)
+        {
+            return Array.FindAll(Object.FindObjectsOfType<AudioEvent>(),
+                audio => audio.State == EAudioEventState.Playing && TestGame.Get<AudioEventData>(audio, "Data") == music).Length;
         }
     }
 }

@@ -1,9 +1,10 @@
 /*
  * Builds the menu scene as the scene holds it, each time "Menu" loads: the MenuUIController on its
  * canvas (with the canvas scaler it reads) and its panels, energy view, timer, energy-full label,
- * UI camera, Go animator, menu music data and the news and remove-ads buttons, whose clicks call
- * the controller as the scene's button events do. A test registers it from TestGame.Boot's setup:
- * TestGame.Boot(MenuScene.Register). TopPanel, AdButtons and Button serve the other screens too.
+ * UI camera, Go animator, menu music data and the news, remove-ads, settings and preferences
+ * buttons, whose clicks call the controller as the scene's button events do. A test registers it
+ * from TestGame.Boot's setup: TestGame.Boot(MenuScene.Register). TopPanel, AdButtons and Button
+ * serve the other screens too.
  */
 using Renrebex.Audio;
 using Renrebex.MiniGame.DiscSlide;
@@ -16,6 +17,9 @@ namespace Renrebex.Tests
 {
     public static class MenuScene
     {
+        // One music asset for every load of the scene.
+        private static readonly AudioEventData MenuMusic = new AudioEventData { Clips = new[] { new AudioClip() } };
+
         public static void Register()
         {
             TestGame.OnSceneLoad(Level.Menu.Name, () => Build());
@@ -31,9 +35,10 @@ namespace Renrebex.Tests
             TestGame.Set(menu, "UiCamera", MainScene.Child(canvas, "UiCamera").AddComponent<Camera>());
             Button go = Button(canvas, "GoButton", menu.OnButtonGo);
             TestGame.Set(menu, "GoButtonAnimator", go.gameObject.AddComponent<Animator>());
-            TestGame.Set(menu, "MenuBackgroundMusicData", new AudioEventData { Clips = new[] { new AudioClip() } });
+            TestGame.Set(menu, "MenuBackgroundMusicData", MenuMusic);
             AdButtons(canvas, menu, menu.OnGridButton, menu.RemoveADS);
             Button(canvas, "SettingsButton", menu.ShowSettings);
+            Button(canvas, "PreferencesButton", menu.OnButtonPreferences);
             canvas.SetActive(true);
             return menu;
         }

@@ -183,6 +183,7 @@ namespace Renrebex.MiniGameTemplate.UI.LevelTree
 			Main.Instance.O7VesselInterface.Application.ShowSettings();
 			Main.Instance.O7VesselInterface.Application.OnSettingsMenuClosed += MenuClosed;
 			Main.Instance.MainAudioPlayer.PauseBackgroudMusic();
+			Main.Instance.SoundController.PlayLevelTreeBackgroundMusic(false);
 		}
 
 		private void MenuClosed()
