@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using Renrebex.Util;
 
@@ -121,24 +120,6 @@ namespace Renrebex.Sdk
         public abstract void AddReminder(string reminderText, long reminderFireTimeSecs);
 
         public abstract void ShowNoInternetConnectionDialog();
-        #endregion
-
-        #region helper methods
-
-        internal static Type GetImplementation()
-        {
-            switch (Application.platform)
-            {
-                case RuntimePlatform.Android:
-                    return typeof(AndroidApplicationPlugin);
-                case RuntimePlatform.LinuxEditor:
-                case RuntimePlatform.OSXEditor:
-                case RuntimePlatform.WindowsEditor:
-                    return typeof(EditorApplicationPlugin);
-                default:
-                    throw new NotImplementedException();
-            }
-        }
         #endregion
     }
 }

@@ -1,7 +1,6 @@
 /*
- * Base of the banner ad plugins, and the choice of the platform's one.
+ * Base of the banner ad plugins.
  */
-using System;
 using UnityEngine;
 
 namespace Renrebex.Sdk
@@ -12,24 +11,6 @@ namespace Renrebex.Sdk
         public abstract void Show();
 
         public abstract void Hide();
-        #endregion
-
-        #region helper methods
-
-        internal static Type GetImplementation()
-        {
-            switch (Application.platform)
-            {
-                case RuntimePlatform.Android:
-                    return typeof(AndroidBannerPlugin);
-                case RuntimePlatform.LinuxEditor:
-                case RuntimePlatform.OSXEditor:
-                case RuntimePlatform.WindowsEditor:
-                    return typeof(EditorBannerPlugin);
-                default:
-                    throw new NotImplementedException();
-            }
-        }
         #endregion
     }
 }

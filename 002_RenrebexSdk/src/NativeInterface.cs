@@ -4,6 +4,7 @@
  * them by their interfaces. The native side answers by sending messages to that GameObject,
  * which reach the plugins' _On.../_Handle... methods.
  */
+using System;
 using UnityEngine;
 
 namespace Renrebex.Sdk
@@ -22,12 +23,31 @@ namespace Renrebex.Sdk
         {
             GameObject nativeObject = new GameObject(GameObjectName);
             NativeInterface nativeInterface = nativeObject.AddComponent<NativeInterface>();
-            nativeInterface.Application = (IApplicationPlugin) nativeObject.AddComponent(ApplicationPlugin.GetImplementation());
+            nativeInterface.Application = (IApplicationPlugin) nativeObject.AddComponent(GetImplementation(typeof(AndroidApplicationPlugin), typeof(EditorApplicationPlugin)));
             nativeInterface.Store = (IStorePlugin) nativeObject.AddComponent(StorePlugin.GetImplementation());
             nativeInterface.Video = (IVideoPlugin) nativeObject.AddComponent(VideoPlugin.GetImplementation());
-            nativeInterface.News = (INewsPlugin) nativeObject.AddComponent(NewsPlugin.GetImplementation());
-            nativeInterface.Banner = (IBannerPlugin) nativeObject.AddComponent(BannerPlugin.GetImplementation());
+            nativeInterface.News = (INewsPlugin) nativeObject.AddComponent(GetImplementation(typeof(AndroidNewsPlugin), typeof(EditorNewsPlugin)));
+            nativeInterface.Banner = (IBannerPlugin) nativeObject.AddComponent(GetImplementation(typeof(AndroidBannerPlugin), typeof(EditorBannerPlugin)));
             return nativeInterface;
         }
+
+        #region helper methods
+        /// <summary>
+        /// Picks the variant of a plugin that exists for Android and the editors only.
+        /// </summary>
+        private static Type GetImplementation(Type androidPlugin, Type editorPlugin)
+        {
+            switch (UnityEngine.Application.platform) {
+                case RuntimePlatform.Android:
+                    return androidPlugin;
+                case RuntimePlatform.LinuxEditor:
+                case RuntimePlatform.OSXEditor:
+                case RuntimePlatform.WindowsEditor:
+                    return editorPlugin;
+                default:
+                    throw new NotImplementedException("Application.platform == " + UnityEngine.Application.platform);
+            }
+        }
+        #endregion
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 namespace Renrebex.Sdk
@@ -29,24 +28,6 @@ namespace Renrebex.Sdk
 
         #region interface
         public abstract void Show();
-        #endregion
-
-        #region helper methods
-
-        internal static Type GetImplementation()
-        {
-            switch (Application.platform)
-            {
-                case RuntimePlatform.Android:
-                    return typeof(AndroidNewsPlugin);
-                case RuntimePlatform.LinuxEditor:
-                case RuntimePlatform.OSXEditor:
-                case RuntimePlatform.WindowsEditor:
-                    return typeof(EditorNewsPlugin);
-                default:
-                    throw new NotImplementedException();
-            }
-        }
         #endregion
     }
 }
