@@ -5,8 +5,8 @@
  */
 namespace UnityEngine {
 	public class Collider2D : Behaviour {
-		public Vector2 offset;
 		public bool isTrigger;
+		public Vector2 offset;
 
 		public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
 

@@ -23,7 +23,6 @@ namespace UnityEngine.UI {
 
 		public ScrollRectEvent onValueChanged { get { return OnValueChanged; } set { OnValueChanged = value; } }
 
-
 		// How far the content reaches past the viewport, per axis.
 		private Vector2 Hidden {
 			get {

@@ -1,6 +1,7 @@
 /*
  * Engine stand-in for uGUI's selectables: Selectable keeps its image; a Button raises onClick and a
- * Toggle flips isOn when clicked while active; a Toggle raises onValueChanged whenever isOn changes; a Dropdown keeps its options and chosen index.
+ * Toggle flips isOn when clicked while active; a Toggle raises onValueChanged whenever isOn
+ * changes; a Dropdown keeps its options and chosen index.
  */
 using System;
 using System.Collections.Generic;
