@@ -13,6 +13,10 @@ public class CameraShake : MonoBehaviour
 
     private Camera shakeCamera;
 
+    // Shakes running at once; the first one keeps the position that the last one restores.
+    private int runningShakes;
+    private Vector3 originalCamPos;
+
     private void Awake()
     {
         shakeCamera = GetComponent<Camera>();
@@ -35,7 +39,10 @@ public class CameraShake : MonoBehaviour
         float elapsed = 0.0f;
         float shake_magnitude = shakeMagnitude;
 
-        Vector3 originalCamPos = shakeCamera.transform.localPosition;
+        if (runningShakes++ == 0)
+        {
+            originalCamPos = shakeCamera.transform.localPosition;
+        }
 
         while (elapsed < shakeDuration)
         {
@@ -49,10 +56,13 @@ public class CameraShake : MonoBehaviour
             x *= shake_magnitude * damper;
             y *= shake_magnitude * damper;
 
-            shakeCamera.transform.localPosition = new Vector3(x, y, originalCamPos.z);
+            shakeCamera.transform.localPosition = new Vector3(originalCamPos.x + x, originalCamPos.y + y, originalCamPos.z);
 
             yield return null;
         }
-        shakeCamera.transform.localPosition = originalCamPos;
+        if (--runningShakes == 0)
+        {
+            shakeCamera.transform.localPosition = originalCamPos;
+        }
     }
 }

@@ -45,7 +45,7 @@ public class ObjectRotate : MiniGameObject
         if (EnableAngleLimit)
         { //Limit angle range
 
-            LocalEulerAngles.z = Mathf.PingPong(Time.time * RotateSpeed, MaxZRotation) - MinZRotation;
+            LocalEulerAngles.z = Mathf.PingPong(Time.time * RotateSpeed, MaxZRotation - MinZRotation) + MinZRotation;
             transform.localEulerAngles = LocalEulerAngles;
         }
         else

@@ -100,6 +100,12 @@ namespace Renrebex.Tests
             Assert.Null(DialogManager.CurrentState);
             Assert.Equal(movesLeft + 2, game.PlayerController.MovesLeft);
             Assert.Same(Main.Instance.MiniGameStateManager.MiniGamePlayState, Main.Instance.MiniGameStateManager.CurrentState);
+            // The two moves fly in once: landed on the bar, they are not shown again.
+            Text extraMoves = game.transform.parent.Find("Canvas/ExtraMoves/ExtraMovesText").GetComponent<Text>();
+            Assert.True(extraMoves.enabled);
+            game.MyUiController.ExtraMovesController.OnBottom();
+            EngineHost.RunFor(1.1f);
+            Assert.False(extraMoves.enabled);
             Assert.Equal(EnergyController.NumOfCells, Main.Instance.EnergyController.NumOfFullCells);
 
             Assert.True(DialogManager.OpenDialog(DialogManager.LoseDialogState, game));

@@ -102,6 +102,13 @@ namespace Renrebex.Tests
             Assert.Equal(new[] { 3 }, pogs.Where(pog => pog.IsIce).Select(pog => pog.IceLevel));
             Assert.Equal(1, Game.PickupsSplitterPool.NrSpawnedItems);
 
+            // Asked for more discs than its colours can hold, it stops with every colour full.
+            Game.LevelsController.CurrentLevelData.AmountMin = Game.LevelsController.CurrentLevelData.AmountMax = 13;
+            System.Threading.Thread reset = new System.Threading.Thread(Game.ResetLevel) { IsBackground = true };
+            reset.Start();
+            Assert.True(reset.Join(5000));
+            Assert.Equal(12, Game.PogsPool.NrSpawnedItems);
+
             main.UserState.TutorialDone = false;
             Game.ResetLevel();
             Assert.Equal(new[] { new Vector3(-1, 0, 0), new Vector3(1, 0, 0) }, Pogs().Select(pog => pog.transform.position));
@@ -122,6 +129,11 @@ namespace Renrebex.Tests
             List<string> rounds = endless.Where(level => level.KillerLevelRank != 4).Select(level => level.LevelName).ToList();
             Assert.Equal(ordinary.OrderBy(name => name), rounds.Take(ordinary.Count).OrderBy(name => name));
             Assert.Equal(ordinary.OrderBy(name => name), rounds.Skip(ordinary.Count).Take(ordinary.Count).OrderBy(name => name));
+
+            // Without killer levels, the rounds hold the ordinary levels alone.
+            LevelsConfig plain = ScriptableObject.CreateInstance<LevelsConfig>();
+            plain.Levels = config.Levels.Where(level => level.KillerLevelRank != 4).ToList();
+            Assert.Contains(plain.GetLevelData(plain.Levels.Count + 4), plain.Levels);
 
             // The game plays them in that order.
             Game.LevelsController.CurrentPlayingLevel = authored + 5;
@@ -178,6 +190,10 @@ namespace Renrebex.Tests
             List<PogController> pogs = Pogs();
             Flick(pogs[0]);
             int moves = Game.PlayerController.MovesLeft;
+            Transform view = Camera.main.transform;
+            view.localPosition = new Vector3(1, 2, -10);
+            TestGame.Set(view.GetComponent<CameraShake>(), "shakeDuration", 0.5f);
+            TestGame.Set(view.GetComponent<CameraShake>(), "shakeMagnitude", 0.1f);
 
             // Another colour only bumps. Three merges of a colour in one move make a combo; the
             // last two merge with the final effects.
@@ -190,7 +206,15 @@ namespace Renrebex.Tests
             Assert.Equal(moves + 1, Game.PlayerController.MovesLeft);
             Assert.Equal(2, Game.PogsPool.NrSpawnedItems);
             Assert.True(pogs[3].GetComponentsInChildren<ParticleSystem>().Single(ps => ps.name == "finalMergePS1").isPlaying);
+            // The camera shakes around where it stands, a second shake over the first too, and
+            // comes back there.
+            EngineHost.RunFrames(5);
+            Game.VfxController.StartCameraShake();
+            EngineHost.RunFrame();
+            Assert.InRange(view.localPosition.x, 0.9f, 1.1f);
+            Assert.InRange(view.localPosition.y, 1.9f, 2.1f);
             EngineHost.RunFor(1.1f);
+            Assert.Equal(new Vector3(1, 2, -10), view.localPosition);
             Assert.Equal("+1 moves", Part<Text>("Canvas/ExtraMoves/ExtraMovesText").text);
 
             Flick(pogs[4]);
@@ -235,6 +259,12 @@ namespace Renrebex.Tests
             Assert.Same(pogs[1], MariachiController.MasterMariachi);
             Assert.Equal(Vector2.zero, pogs[1].RigidBody2D.velocity);
             Assert.Equal(0, Game.PickupsMariachiPool.NrSpawnedItems);
+
+            // A dancer that stops while the dance goes on is out of it through pause and resume.
+            pogs[0].MariachiController.SetMariachiState(false);
+            Game.SetPaused(true);
+            Game.SetPaused(false);
+            Assert.False(pogs[0].MariachiController.IsActive);
         }
 
         [Fact]
@@ -295,9 +325,11 @@ namespace Renrebex.Tests
             main.DialogStateManager.CloseCurrentDialogIfPresent();
 
             Game.LevelTransitionType = LevelTransition.LevelTree;
+            RenderTexture aberration = TestGame.Get<RenderTexture>(Game.ChromaticAbberation, "chromaticAbberationRT");
             Game.LevelDone();
             EngineHost.RunFor(2.1f);
             Assert.Same(main.GameStateManager.LevelTreeState, main.GameStateManager.CurrentState);
+            Assert.False(aberration);
             Assert.Equal(5, main.UserState.Level);
         }
 

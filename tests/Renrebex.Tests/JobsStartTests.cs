@@ -238,6 +238,26 @@ namespace Renrebex.Tests
             EngineHost.SetTouches(Finger(disc, TouchPhase.Began));
             EngineHost.RunFrame();
             Assert.NotNull(touch.PressedPogController);
+
+            // A GUI element held still past the timeout is let go; pressed again, it is held afresh.
+            var gui = Renrebex.MiniGameTemplate.Input.Touch.GUITouchController.Instance;
+            void Hold(TouchPhase phase) => gui.HandleTouch(new Renrebex.MiniGameTemplate.Input.Touch.TouchWrapper(Finger(disc, phase)));
+            gui.GUICamera = Camera.main;
+            Collider element = new GameObject("Element").AddComponent<Collider>();
+            element.transform.position = Camera.main.ScreenToWorldPoint(disc);
+            int ups = 0;
+            gui.RegisterTouchUpEvent(element, collider => ups++);
+            Hold(TouchPhase.Began);
+            for (float held = 0; held < 2.1f; held += Time.deltaTime)
+            {
+                Hold(TouchPhase.Stationary);
+            }
+            Assert.Equal(1, ups);
+            gui.ResetTouches();
+            Hold(TouchPhase.Began);
+            Hold(TouchPhase.Stationary);
+            Assert.Equal(1, ups);
+            gui.UnregisterTouchUpEvent(element);
         }
     }
 }

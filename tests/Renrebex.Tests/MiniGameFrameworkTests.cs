@@ -1,7 +1,8 @@
 /*
  * The rules of the mini-game pools: they spawn, reuse and despawn their items (soft, delayed and on
- * reset). The mini-game state machine's actions and pause reaching the spawned items are in the
- * jobs' tests (Job04, Job26, Job28, Job30 to Job32).
+ * reset), and a rotating object with an angle limit swings within it. The mini-game state machine's
+ * actions and pause reaching the spawned items are in the jobs' tests (Job04, Job26, Job28, Job30
+ * to Job32).
  */
 using Renrebex.MiniGame.DiscSlide;
 using Renrebex.MiniGame.ItemsPool;
@@ -50,6 +51,22 @@ namespace Renrebex.Tests
             pool.OnReset();
             Assert.Equal(0, pool.NrSpawnedItems);
             Assert.False(first.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void RotatingObjectSwingsWithinItsAngleLimits()
+        {
+            EngineHost.Reset();
+            ObjectRotate rotate = new GameObject("Rotate").AddComponent<ObjectRotate>();
+            TestGame.Set(rotate, "EnableAngleLimit", true);
+            TestGame.Set(rotate, "MinZRotation", -30f);
+            TestGame.Set(rotate, "MaxZRotation", 30f);
+            TestGame.Set(rotate, "RotateSpeed", 60f);
+            for (int frame = 0; frame < 120; frame++)
+            {
+                EngineHost.RunFrame();
+                Assert.InRange((rotate.transform.localEulerAngles.z + 180) % 360 - 180, -30.01f, 30.01f);
+            }
         }
     }
 }

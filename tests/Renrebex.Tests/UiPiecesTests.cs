@@ -1,14 +1,15 @@
 /*
  * The rules of the UI pieces: an action button fires its down action on an accepted press, its
  * click action on the click that follows and its cancel action when the pressed pointer leaves;
- * and the level map's infinite scroll list shows its chunks in three cells that move on as the
- * view scrolls.
+ * the level map's infinite scroll list shows its chunks in three cells that move on as the view
+ * scrolls; and a graphic's fade scales its own alpha each time it runs.
  */
 using System.Linq;
 using Renrebex.MiniGameTemplate;
 using Renrebex.MiniGameTemplate.GameState.DialogState;
 using Renrebex.MiniGameTemplate.UI.LevelTree;
 using Renrebex.UI;
+using Renrebex.UI.Tween;
 using StateManagement;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -102,6 +103,22 @@ namespace Renrebex.Tests
             EngineHost.RunFrame();
             Assert.Equal(new[] { 51, 41, 31 }, Shown(scrollRect));
             Assert.Null(list[6].CellControllerRef);
+        }
+
+        [Fact]
+        public void GraphicFade_ScalesTheGraphicsOwnAlpha_EachTimeItRuns()
+        {
+            EngineHost.Reset();
+            UnityEngine.UI.RawImage image = new GameObject("Fade").AddComponent<UnityEngine.UI.RawImage>();
+            image.material = new Material(Shader.Find("UI")) { color = new Color(1, 1, 1, 0.8f) };
+            GraphicFadeTween fade = TestGame.Set(image.gameObject.AddComponent<GraphicFadeTween>(), "Image", image);
+
+            fade.StartAnimation(BaseTween.Type.Out);
+            fade.UpdateProgress(0.5f);
+            Assert.Equal(0.4f, image.material.color.a, 3);
+            fade.StartAnimation(BaseTween.Type.In);
+            fade.UpdateProgress(1);
+            Assert.Equal(0.8f, image.material.color.a, 3);
         }
 
         // The first level of the chunk each cell shows, from the top.

@@ -175,7 +175,8 @@ namespace UnityEngine
             }
             GameObject gameObject = obj as GameObject;
             List<GameObject> objects = gameObject == null ? new List<GameObject>() : gameObject.Descendants(true).ToList();
-            List<Component> components = gameObject == null ? new List<Component> { (Component)obj } : objects.SelectMany(o => o.Components).ToList();
+            List<Component> components = gameObject != null ? objects.SelectMany(o => o.Components).ToList()
+                : obj is Component own ? new List<Component> { own } : new List<Component>();
             if (obj is Component || gameObject != null)
             {
                 foreach (MonoBehaviour behaviour in components.OfType<MonoBehaviour>().Where(b => b.Enabled))

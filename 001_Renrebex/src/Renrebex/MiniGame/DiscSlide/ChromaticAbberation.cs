@@ -43,6 +43,15 @@ namespace Renrebex.MiniGame.DiscSlide
             }
         }
 
+        private void OnDestroy()
+        {
+            if (chromaticAbberationRT != null)
+            {
+                Destroy(chromaticAbberationRT);
+                Destroy(chromaticAbberationMaterial);
+            }
+        }
+
         private void Update()
         {
             if(intensityTimer >= 0.0f)

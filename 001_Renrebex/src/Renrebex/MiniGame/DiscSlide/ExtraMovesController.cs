@@ -180,6 +180,7 @@ namespace Renrebex.MiniGame.DiscSlide
 			Localizer.Localize(ExtraMovesLocalizerKey, NrExtraMoves);
 			ExtraMovesAnimator.SetTrigger ("Show");
 			IsCombo = true;
+			ComboShowTimer = ComboShowDelay;
 		}
 
 

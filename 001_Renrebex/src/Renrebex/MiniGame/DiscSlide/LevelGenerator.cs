@@ -362,20 +362,20 @@ namespace Renrebex.MiniGame.DiscSlide
 
 		private bool CheckLevelDesignError(Dictionary<PogType, int> dist)
 		{
-			if (BuildConfig.IsProdOrDevel) {
-				bool maxedReached = true;
-				foreach (var kvp in dist) {
-					int nrOfPogs = kvp.Value;
-					if(nrOfPogs < LevelsConfig.NrPogsOfATypeMax) {
-						maxedReached = false;
-						break;
-					}
+			bool maxedReached = true;
+			foreach (var kvp in dist) {
+				int nrOfPogs = kvp.Value;
+				if(nrOfPogs < LevelsConfig.NrPogsOfATypeMax) {
+					maxedReached = false;
+					break;
 				}
+			}
+			if (BuildConfig.IsProdOrDevel) {
 				if(maxedReached) {
 					throw new UnityException(string.Format("Level design error: cannot add more pogs, level={0}", LevelsController.CurrentLevelData.LevelName));
 				}
 			}
-			return false;
+			return maxedReached;
 		}
 		#endregion
 	}

@@ -147,9 +147,9 @@ namespace Renrebex.MiniGame.DiscSlide
             }
 
             // The pool refills from KillerLevels whenever it empties, so within one call killer
-            // levels do not repeat until all have been used.
+            // levels do not repeat until all have been used. Without killer levels none is placed.
             KillerLevelsPool.Clear();
-            for (int i = LastKillerLevelIndex; i < InfiniteListOfLevels.Count; i+=5)
+            for (int i = LastKillerLevelIndex; i < InfiniteListOfLevels.Count && KillerLevels.Count > 0; i+=5)
             {
                 if (KillerLevelsPool.Count == 0)
                 {

@@ -156,6 +156,7 @@ namespace Renrebex.MiniGame.DiscSlide
 				{
 					OnPickupEnd();
 
+					IsActive = false;
 					DetachCostume();
 					MusicNotesPS.Stop();
 				}

@@ -1,6 +1,6 @@
 /*
  * Fades a UI graphic by scaling its material's alpha with the tween progress, working on a private
- * material copy created when the animation starts.
+ * material copy created when the animation first starts.
  */
 using System;
 using UnityEngine;
@@ -15,9 +15,11 @@ namespace Renrebex.UI.Tween {
 		private Color InitialColor;
 		
 		public override void StartAnimation(Type type) {
-			Material = UnityEngine.Object.Instantiate(Image.material) as Material;
-			Image.material = Material;
-			InitialColor = Material.color;
+			if (Material == null) {
+				Material = UnityEngine.Object.Instantiate(Image.material) as Material;
+				Image.material = Material;
+				InitialColor = Material.color;
+			}
 			
 			base.StartAnimation(type);
 		}

@@ -51,8 +51,8 @@ namespace Renrebex.MiniGameTemplate.Input.Touch
         private bool[] HoldFingers = new bool[5 * 2 + 3];
 
         /// <summary>
-        /// Seconds a finger has accumulated while stationary. It is zeroed only when hover starts
-        /// or re-enters, not on Began.
+        /// Seconds a finger has accumulated while stationary. It is zeroed on Began and when hover
+        /// starts or re-enters.
         /// </summary>
         private float[] HoldTime = new float[5 * 2 + 3];
         private const float HoldTimeout = 2.0f;
@@ -110,11 +110,12 @@ namespace Renrebex.MiniGameTemplate.Input.Touch
                 return false;
             }
 
-            // A new touch must not inherit the previous touch's hold flag, touch-up target or
-            // hover tracker for the same finger id.
+            // A new touch must not inherit the previous touch's hold flag, touch-up target, hover
+            // tracker or hold time for the same finger id.
             if (touch.Phase == TouchPhase.Began)
             {
                 ResetFingerTracking(touch.FingerId);
+                HoldTime[touch.FingerId] = 0.0f;
             }
             switch (touch.Phase)
             {
