@@ -19,4 +19,12 @@ public class CameraRenderTexture : MonoBehaviour
             renderCamera.targetTexture = renderTexture;
         }
     }
+
+    private void OnDestroy()
+    {
+        if (renderTexture != null)
+        {
+            Destroy(renderTexture);
+        }
+    }
 }

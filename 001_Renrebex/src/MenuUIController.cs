@@ -95,7 +95,10 @@ public class MenuUIController : UIBehaviour
         Main.Instance.O7VesselInterface.Application.OnSettingsMenuClosed += MenuClosed;
 
         Main.Instance.MainAudioPlayer.PauseBackgroudMusic();
-        MenuBackgroundMusic.Stop();
+        if (MenuBackgroundMusic != null)
+        {
+            MenuBackgroundMusic.Stop();
+        }
     }
 
     private void MenuClosed()

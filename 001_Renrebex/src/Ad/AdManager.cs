@@ -266,6 +266,9 @@ namespace Ad {
 		/// </summary>
 		private void OnManualNewsReady(string imagePath) {
 			ManualNewsImagePath = imagePath;
+			if (ManualNewsImage != null) {
+				UnityEngine.Object.Destroy(ManualNewsImage);
+			}
 			if (!string.IsNullOrEmpty(imagePath) && File.Exists(imagePath)) {
 				var imageData = File.ReadAllBytes(imagePath);
 				if (imageData != null && imageData.Length > 0) {

@@ -62,6 +62,12 @@ namespace Renrebex.MiniGame.DiscSlide
 				}
 			}
 
+			// Each reset subscribes again, so the handlers are removed first to be added once.
+			Energy.OnCellProgressUpdated -= OnCellProgressUpdated;
+			Energy.OnCellRefilled -= OnCellRefilled;
+			Energy.OnCellRemoved -= OnCellRemoved;
+			Energy.OnCopyCellProgressCurrentToLeft -= OnCopyCellProgressCurrentToLeft;
+			Energy.OnCopyCellProgressCurrentToRight -= OnCopyCellProgressCurrentToRight;
 			Energy.OnCellProgressUpdated += OnCellProgressUpdated;
 			Energy.OnCellRefilled += OnCellRefilled;
 			Energy.OnCellRemoved += OnCellRemoved;

@@ -259,7 +259,7 @@ namespace Renrebex.MiniGame.DiscSlide
 
       do
       {
-        newIndex = Util.StaticRandom.Next(0, 5);
+        newIndex = Util.StaticRandom.Next(0, 4);
       }
       while (newIndex == jellyShapeIndex);
 

@@ -187,7 +187,8 @@ namespace Renrebex.MiniGame.DiscSlide
 
         /// <summary>
         /// Moving "Level 2" to 5 removes it, renames the old Levels 3 to 5 as 2 to 4, then inserts
-        /// it as "Level 5" at index 4. For a smaller newNumber the rename loop does not run.
+        /// it as "Level 5" at index 4. For a smaller newNumber the levels it passes move one later and
+        /// are renamed after the insert.
         /// </summary>
         public void SetLevelNumber(LevelData level, int newNumber)
         {
@@ -199,6 +200,10 @@ namespace Renrebex.MiniGame.DiscSlide
             }
             level.LevelName = "Level " + newNumber;
             Levels.Insert(newNumber - 1, level);
+            for (var i = newNumber; i <= index; i++)
+            {
+                Levels[i].LevelName = "Level " + (i + 1);
+            }
         }
     }
 }

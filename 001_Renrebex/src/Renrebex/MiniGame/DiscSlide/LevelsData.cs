@@ -88,6 +88,9 @@ namespace Renrebex.MiniGame.DiscSlide
 			LevelData newLevelData = new LevelData();
 			newLevelData.LevelName = LevelName;
 			newLevelData.Type = Type;
+			newLevelData.LevelIcon = LevelIcon;
+			newLevelData.KillerLevelMovesModifier = KillerLevelMovesModifier;
+			newLevelData.KillerLevelRank = KillerLevelRank;
 			newLevelData.NrDifferentTypes = NrDifferentTypes;
 			newLevelData.AmountMin = AmountMin;
             newLevelData.AmountMax = AmountMax;

@@ -619,7 +619,7 @@ namespace Renrebex.MiniGame.DiscSlide
                         if (centerDist <= totalRadius)
                         {
                             Vector2 dirCollNorm = dirColl.normalized;
-                            Vector2 forceDir = dirCollNorm * (repelFactor - centerDist);
+                            Vector2 forceDir = dirCollNorm * (totalRadius - centerDist);
 
                             RigidBody2D.drag = OilController.IsOnOil ? OilController.OilDrag : DefaultDrag;
                             RigidBody2D.AddForce(forceDir * GameController.SplitterRepelForce);
@@ -749,7 +749,7 @@ namespace Renrebex.MiniGame.DiscSlide
             if (pog.OilController.IsOnOil)
                 return;
             
-            bool lowSpeed = pog.RigidBody2D.velocity.magnitude < Mathf.Pow
+            bool lowSpeed = pog.RigidBody2D.velocity.sqrMagnitude < Mathf.Pow
                 (GameController.Instance.PogSlowdownSpeedThreshold, 2);
 
             if (pog.ShrinkCompleted && lowSpeed)

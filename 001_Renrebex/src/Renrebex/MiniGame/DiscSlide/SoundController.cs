@@ -152,7 +152,7 @@ namespace Renrebex.MiniGame.DiscSlide
 
         public void PlayMariachiLoop(bool start)
         {
-            if (Main.Instance.MainAudioPlayer.MuteSfx)
+            if (start && Main.Instance.MainAudioPlayer.MuteSfx)
             {
                 return;
             }

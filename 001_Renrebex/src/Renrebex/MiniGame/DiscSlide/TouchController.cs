@@ -95,6 +95,11 @@ namespace Renrebex.MiniGame.DiscSlide {
                 }
                 GameController.Instance.CameraController.ResetCameraOffset();
             }
+            else if (touch.Phase == TouchPhase.Canceled) {
+                GameController.Instance.OnPogCancelTouch(PressedPogController);
+                TouchActive(false);
+                GameController.Instance.CameraController.ResetCameraOffset();
+            }
 
             // Rotation of indicator
             if (PressedPogController != null) {

@@ -128,7 +128,8 @@ namespace Renrebex.MiniGame.DiscSlide
 
     public void StartJellyMergeFinalEffect(Vector3 pos)
     {
-      StartJellyMergeEffect(pos);
+      JellyMergeFinalPS.transform.position = pos;
+      JellyMergeFinalPS.Play();
     }
 
     public void EmitIceHitParticles(Vector3 pos)

@@ -40,6 +40,7 @@ namespace Renrebex.MiniGameTemplate.UI.LevelTree
 			ScrollRect.OnNextSpawned -= OnNextSpawned;
 			ScrollRect.OnPreviousSpawned -= OnPreviousSpawned;
 			ScrollRect.onValueChanged.RemoveListener(UpdateParallax);
+			Destroy(Image.material);
 		}
 		
 		private void OnNextSpawned(RectTransform container)
