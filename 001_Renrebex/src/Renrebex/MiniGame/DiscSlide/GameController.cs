@@ -707,7 +707,7 @@ namespace Renrebex.MiniGame.DiscSlide
 			ScreenDimmerAnimator.SetBool("IsDimmed", false);
 			Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer(Layers.Pog), LayerMask.NameToLayer(Layers.Pickup), false);
 			Instance.PogsPool.SetIgnoreWallsCollision(false);
-			PogController.RenderAllOnSameQueue(2990);
+			PogController.RenderAllOnSameQueue(PogController.RenderQueue);
 		}
 		private void StartMariachiState(PogController pog)
         {
@@ -732,11 +732,11 @@ namespace Renrebex.MiniGame.DiscSlide
 				if (current == pog)
 					continue;
 
-				current.MariachiController.SetRenderQueue(2992 + i);
+				current.MariachiController.SetRenderQueue(PogController.RenderQueueAbove + i);
 				i += 4;
 			}
 
-			pog.MariachiController.SetRenderQueue(2992 + i);
+			pog.MariachiController.SetRenderQueue(PogController.RenderQueueAbove + i);
 
 			SoundController.PlayMariachiLoop(true);
 			MiniGameController.Instance.PauseBackgroundMusic(true);
