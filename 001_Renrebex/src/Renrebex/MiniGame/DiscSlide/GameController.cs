@@ -876,9 +876,9 @@ namespace Renrebex.MiniGame.DiscSlide
 					{
 						var noMoreMoves = GameController.Instance.PlayerController.NoMoreMoves();
 						bool shouldIgnoreMoves = ShouldIgnoreMoves();
-						var alLPogsDestroyed = PogsPool.NrSpawnedItems == 0;
+						var allPogsDestroyed = PogsPool.NrSpawnedItems == 0;
 
-						if (noMoreMoves && !alLPogsDestroyed && !shouldIgnoreMoves)
+						if (noMoreMoves && !allPogsDestroyed && !shouldIgnoreMoves)
 						{
 							if (Main.Instance.O7VesselInterface.Application.IsOnline() &&
 								Main.Instance.O7VesselInterface.Video.IsRewardedVideoLoaded())
