@@ -61,7 +61,7 @@ namespace Renrebex.MiniGame.DiscSlide {
         protected override void OnInitialize() {
             Indicator = GameController.Instance.IndicatorController;
 
-            TutotiralHandInit();
+            TutorialHandInit();
 
             OnReset();
         }
@@ -106,8 +106,8 @@ namespace Renrebex.MiniGame.DiscSlide {
             return GameController.Instance.LevelsController.LevelsConfig.TutorialLevels;
         }
 
-        private void TutotiralHandInit() {
-            float a = 0;
+        private void TutorialHandInit() {
+            float angle = 0;
 
             TutorialHand = Instantiate(TutorialHandPrefab);
             Renderer renderer = TutorialHand.GetComponent<Renderer>();
@@ -115,7 +115,7 @@ namespace Renrebex.MiniGame.DiscSlide {
             TutorialHand.transform.parent = HandHolder.transform;
             TutorialHand.transform.localPosition = HandOffset;
             TutorialHand.transform.localScale = Vector3.one;
-            TutorialHand.transform.rotation = Quaternion.AngleAxis(a, Vector3.forward);
+            TutorialHand.transform.rotation = Quaternion.AngleAxis(angle, Vector3.forward);
 
             TutorialHandPressed = Instantiate(TutorialHandPressedPrefab);
             renderer = TutorialHandPressed.GetComponent<Renderer>();
@@ -123,7 +123,7 @@ namespace Renrebex.MiniGame.DiscSlide {
             TutorialHandPressed.transform.parent = HandHolder.transform;
             TutorialHandPressed.transform.localPosition = HandOffset;
             TutorialHandPressed.transform.localScale = Vector3.one;
-			TutorialHandPressed.transform.rotation = Quaternion.AngleAxis(a, Vector3.forward);
+			TutorialHandPressed.transform.rotation = Quaternion.AngleAxis(angle, Vector3.forward);
             if (TutorialHandPressed.transform.childCount > 0) {
                 renderer = TutorialHandPressed.transform.GetChild(0).GetComponent<Renderer>();
                 if (renderer && renderer.material) { renderer.material.renderQueue = HandRenderQueue; }
