@@ -183,14 +183,14 @@ namespace Renrebex.MiniGame.DiscSlide
 			int iceCount = PickupsSpawnCount [PickupType.Ice];
 			bool spawnIceRandoms = iceCount > 0;
 
-			float powerMultiplier = SpawnPogsRandomly (levelData, iceCount, CurrentPogsDistribution, spawnIceRandoms);
+			int spawnedIceCount = SpawnPogsRandomly (levelData, iceCount, CurrentPogsDistribution, spawnIceRandoms);
 			SpawnPickupsRandomly (levelData);
 
-			if (powerMultiplier == 2F)
+			if (spawnedIceCount == 2)
 			{
 				PlayerController.AdditionalMovesWhenManyIce = 1;
 			}
-			else if (powerMultiplier == 3F)
+			else if (spawnedIceCount == 3)
 			{
 				PlayerController.AdditionalMovesWhenManyIce = 2;
 			}
