@@ -492,9 +492,9 @@ namespace Renrebex.MiniGame.DiscSlide
         #region Upright utility methods ---------------------------------------
         public void RotateTowardsPoint(Vector3 point)
         {
-            Vector2 direction = transform.position;
+            Vector2 position = transform.position;
             Vector2 target = point;
-            Vector2 toward = target - direction;
+            Vector2 toward = target - position;
             float angle = Mathf.Atan2(toward.y, toward.x) * Mathf.Rad2Deg + 90;
             Quaternion q = Quaternion.AngleAxis(angle, Vector3.forward);
             transform.rotation = Quaternion.Slerp(transform.rotation, q, Time.deltaTime * GameController.PogRotationSpeed);
