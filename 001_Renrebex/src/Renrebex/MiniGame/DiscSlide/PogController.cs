@@ -65,7 +65,7 @@ namespace Renrebex.MiniGame.DiscSlide
 
         public override string ToString()
         {
-            return $"{"pog(" + Id + ")"} {CurrentPogType} " +
+            return $"pog({Id}) {CurrentPogType} " +
                 $"[{(!IsMoving ? "NOT MOVING" : "MOVING")}," +
                 $"{(IsSplitted ? "SPLITTED" : string.Empty)}," +
                 $"{(IsIce ? "ICE" : string.Empty)}]";
