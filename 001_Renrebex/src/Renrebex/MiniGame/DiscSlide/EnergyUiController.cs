@@ -32,7 +32,7 @@ namespace Renrebex.MiniGame.DiscSlide
 			var totalSpacing = 2.0f * CellSpacing;
 			var xOffset = -totalSpacing * 0.5f;
 			
-			for (var i = 0; i < 3; ++i)	{
+			for (var i = 0; i < EnergyController.NumOfCells; ++i)	{
 				if (Cells[i])
 				{
 					Cells[i].OnReset();
