@@ -208,9 +208,8 @@ namespace Renrebex.MiniGame.DiscSlide
 		{
 			Vector3 worldPos = GameController.Instance.LastPogJoinPosition;	
 			Vector2 viewPos = MainCamera.WorldToViewportPoint(worldPos);
-			Vector2 ret = new Vector2 (viewPos.x * CanvasRectTransform.sizeDelta.x - CanvasRectTransform.sizeDelta.x* 0.5f,
+			return new Vector2 (viewPos.x * CanvasRectTransform.sizeDelta.x - CanvasRectTransform.sizeDelta.x* 0.5f,
 				viewPos.y * CanvasRectTransform.sizeDelta.y - CanvasRectTransform.sizeDelta.y * 0.5f);
-			return ret;
 		}
 	}
 }
