@@ -200,9 +200,9 @@ namespace Renrebex.MiniGame.DiscSlide
                 movesModifier += levelData.KillerLevelMovesModifier;
             }
 
-            bool levelOutfitSwitch = CurrentLevel == LastUnlockedLevel;
+            bool isLastUnlockedLevel = CurrentLevel == LastUnlockedLevel;
             bool outOfHeartsBonusSwitch = GameController.Instance.PlayerController.OutOfHeartsBonusSwitch;
-            if (rank == 4 && levelOutfitSwitch && outOfHeartsBonusSwitch)
+            if (rank == 4 && isLastUnlockedLevel && outOfHeartsBonusSwitch)
             {
                 movesModifier += GameController.Instance.LevelsController.CurrentLevelData.KillerLevelMovesModifier;
             }
