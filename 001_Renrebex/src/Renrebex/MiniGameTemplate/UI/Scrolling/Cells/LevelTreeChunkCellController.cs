@@ -23,15 +23,15 @@ namespace Renrebex.MiniGameTemplate.UI.Scrolling.Cells
             var chunkData = data as LevelTreeChunkCellData;
             var numberOfLevels = LevelButtons.Length;
             var activeChunk = chunkData.Chunk;
-            var firstActiveChunkIndex = activeChunk * 10;
+            var firstLevelIndex = activeChunk * 10;
 
-            var levelNumber = firstActiveChunkIndex + 1;
+            var levelNumber = firstLevelIndex + 1;
             LevelButtons[0].SetData(levelNumber, chunkData.CurrentLevel, chunkData.UserLevel, chunkData.LockedNumberSprites, chunkData.UnlockedNumberSprites);
             if (activeChunk == 0) LevelButtons[0].ConnectLines(null);
             else LevelButtons[0].ConnectLines(PreviousLevelRectTransform);
             for (int i = 0; i < numberOfLevels; i++)
             {
-                levelNumber = firstActiveChunkIndex + i + 1;
+                levelNumber = firstLevelIndex + i + 1;
 
                 if (levelNumber > chunkData.MaxLevel)
                 {
