@@ -54,7 +54,7 @@ namespace Renrebex.MiniGameTemplate.UI.Scrolling.Cells
                 tom.GetAtlasImage().SetActive(true);
                 var button = LevelButtons[activatedLevelIndex % 10];
                 tom.transform.SetParent(button.ButtonImageRectTransform.parent.parent, false);
-                (tom.transform as RectTransform).anchoredPosition = Vector2.up * 55.5f;
+                (tom.transform as RectTransform).anchoredPosition = Vector2.up * LevelTreeUiController.TomYOffset;
 
                 data.OnDespawn += OnDespawnHideAngela;
             }
