@@ -63,7 +63,7 @@ namespace Renrebex.MiniGameTemplate.UI
             Vector3 localFrom = from.InverseTransformPoint(fromPosition);
             Vector3 localTo = from.InverseTransformPoint(toPosition);
 
-            Vector2 deltaSizeVector = (Vector2)(localFrom - localTo);
+            Vector2 deltaSizeVector = localFrom - localTo;
             float deltaSize = deltaSizeVector.magnitude;
 
             LineRectTransform.sizeDelta = new Vector2(deltaSize, LineRectTransform.sizeDelta.y);
