@@ -116,7 +116,7 @@ namespace Renrebex.MiniGameTemplate.UI.Controller.Dialog
             // The Screen Size / Device Resolution
             int screenHorizontalResolution = Screen.width;
             int screenVerticalResolution = Screen.height;
-            var aspectRatio = (float) screenVerticalResolution / (float) screenHorizontalResolution;
+            var aspectRatio = (float) screenVerticalResolution / screenHorizontalResolution;
             
             // Device Aspect Ratio is LESS than the threshold Aspect Ratio
             if (AspectRatio > aspectRatio)
