@@ -103,9 +103,7 @@ namespace Renrebex.MiniGameTemplate.UI.Controller
         {
             // The index is the dropdown position and maps into LogLevels, which Awake must already
             // have filled; the new level applies immediately and is stored.
-            O7Log.LogLevel level = LogLevels[index];
-            
-            O7Log.Level = level;
+            O7Log.Level = LogLevels[index];
             SaveLogLevel();
         }
 
