@@ -406,8 +406,7 @@ namespace Renrebex.MiniGameTemplate.UI.LevelTree
 
 		private void StartLevel()
 		{
-			int level = CurrentLevel;
-			Main.Instance.GameStateManager.FireAction(GameAction.StartLevel, level);
+			Main.Instance.GameStateManager.FireAction(GameAction.StartLevel, CurrentLevel);
 		}
 
 		protected override void Awake()
@@ -454,17 +453,16 @@ namespace Renrebex.MiniGameTemplate.UI.LevelTree
 			var screenHeight = Screen.height;
 			// multiplicator from reference resolution to screen resolution
 			var scale = 1.0f;
-			var invScale = (float)screenHeight / (float)screenWidth;
 
-			if ((x / y) > ((float)screenWidth / (float)screenHeight))
+			if ((x / y) > ((float)screenWidth / screenHeight))
 			{
 				// x is the constant check -> checking determinant by y
-				scale = x / (float)screenWidth;
+				scale = x / screenWidth;
 			}
 			else
 			{
 				// y is the constant check -> checking determinant by x
-				scale = y / (float)screenHeight;
+				scale = y / screenHeight;
 			}
 			remove_ads_trans.anchoredPosition = new Vector2(remove_ads_trans.anchoredPosition.x, Main.Instance.AdManager.BannerHeightInPx * scale);
 		}
