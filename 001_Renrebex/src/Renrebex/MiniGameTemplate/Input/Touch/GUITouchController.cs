@@ -48,25 +48,25 @@ namespace Renrebex.MiniGameTemplate.Input.Touch
         /// IndexOutOfRangeException. True means the touch concerns a registered element. It stays
         /// set across later phases until the next Began or a successful touch up.
         /// </summary>
-        private bool[] HoldFingers = new bool[5 * 2 + 3];
+        private bool[] HoldFingers = new bool[MainTouchController.MaxNumOfInputEvents];
 
         /// <summary>
         /// Seconds a finger has accumulated while stationary. It is zeroed on Began and when hover
         /// starts or re-enters.
         /// </summary>
-        private float[] HoldTime = new float[5 * 2 + 3];
+        private float[] HoldTime = new float[MainTouchController.MaxNumOfInputEvents];
         private const float HoldTimeout = 2.0f;
 
         /// <summary>
         /// Touch-up collider found under the finger at Began. A release fires its touch up only
         /// over this same collider.
         /// </summary>
-        private Collider[] TouchUpCanTrigger = new Collider[5 * 2 + 3];
+        private Collider[] TouchUpCanTrigger = new Collider[MainTouchController.MaxNumOfInputEvents];
 
         /// <summary>
         /// Null when the finger has no hover tracking.
         /// </summary>
-        private OverOutTracker[] OverOutCanTrigger = new OverOutTracker[5 * 2 + 3];
+        private OverOutTracker[] OverOutCanTrigger = new OverOutTracker[MainTouchController.MaxNumOfInputEvents];
 
         private GUITouchController()
         {
@@ -494,9 +494,7 @@ namespace Renrebex.MiniGameTemplate.Input.Touch
         private Collider testTouchUp(Vector3 position)
         {
             List<Collider> colliders = new List<Collider>(TouchUpEvents.Keys);
-            Collider collider = RaycastHelper.getClosestCollider(GUICamera, colliders, position);
-
-            return collider;
+            return RaycastHelper.getClosestCollider(GUICamera, colliders, position);
         }
 
         /// <summary>
