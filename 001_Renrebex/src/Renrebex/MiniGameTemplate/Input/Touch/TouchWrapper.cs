@@ -58,13 +58,12 @@ namespace Renrebex.MiniGameTemplate.Input.Touch {
 		public Vector3 Position { 
 			get {return position;} 
 			set {
-				Vector3 v3 = value;
-				if(v3.x == position.x && v3.y == position.y) {
+				if(value.x == position.x && value.y == position.y) {
 					Phase = TouchPhase.Stationary;
 				} else {
 					Phase = TouchPhase.Moved;
 				}
-				position = v3;
+				position = value;
 			}
 		}
 
