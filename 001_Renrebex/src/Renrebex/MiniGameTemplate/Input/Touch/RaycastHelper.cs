@@ -23,12 +23,12 @@ namespace Renrebex.MiniGameTemplate.Input.Touch {
 			float distance = float.MaxValue;
 			Collider closestCollider = null;
 			for(int i=0;i < colliders.Count;i++) {
-				Collider collider1 = colliders[i];
-				if(collider1 != null) {
-					if(collider1.Raycast (ray, out HitInfo, distance)) {
+				Collider collider = colliders[i];
+				if(collider != null) {
+					if(collider.Raycast (ray, out HitInfo, distance)) {
 						if(HitInfo.collider != null) {
 							distance = HitInfo.distance;
-							closestCollider = collider1;
+							closestCollider = collider;
 						}
 					}
 				}
@@ -48,12 +48,12 @@ namespace Renrebex.MiniGameTemplate.Input.Touch {
 			float distance = float.MaxValue;
 			Collider closestCollider = null;
 			for(int i=0;i < colliders.Count;i++) {
-				Collider collider1 = colliders[i];
-				if(collider1 != null) {
-					float distZ = Mathf.Abs(camera.transform.position.z - collider1.transform.position.z);
+				Collider collider = colliders[i];
+				if(collider != null) {
+					float distZ = Mathf.Abs(camera.transform.position.z - collider.transform.position.z);
 					if(distZ < distance) {
 						distance = distZ;
-						closestCollider = collider1;
+						closestCollider = collider;
 					}
 				}
 			}
@@ -73,9 +73,9 @@ namespace Renrebex.MiniGameTemplate.Input.Touch {
 			Ray ray = camera.ScreenPointToRay(position);
 			float distance = float.MaxValue;
 			ClosestHitInfo = new RaycastHit();
-			foreach(Collider collider1 in colliders) {
-				if(collider1 != null) {
-					if(collider1.Raycast (ray, out HitInfo, distance)) {
+			foreach(Collider collider in colliders) {
+				if(collider != null) {
+					if(collider.Raycast (ray, out HitInfo, distance)) {
 						if(HitInfo.collider != null) {
 							distance = HitInfo.distance;
 							ClosestHitInfo = HitInfo;
