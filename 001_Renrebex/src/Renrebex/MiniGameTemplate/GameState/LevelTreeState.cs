@@ -305,8 +305,8 @@ namespace Renrebex.MiniGameTemplate.GameState
         {
             // A true result means the out-of-energy dialog opened, so touch is re-enabled and the
             // map stays.
-            bool closed = TryOpenOutOfEnergyDialog();
-            if (!closed)
+            bool outOfEnergyDialogOpened = TryOpenOutOfEnergyDialog();
+            if (!outOfEnergyDialogOpened)
             {
                 ChangeState(Main.Instance.GameStateManager.MiniGameState, StartLevelData);
             }
