@@ -13,7 +13,7 @@ namespace Renrebex.MiniGameTemplate.GameState.DialogState {
 		/// Set by the first GameOver call and cleared in OnEnter, so the game ends at most once
 		/// each time the dialog opens.
 		/// </summary>
-		private bool _closeClicked;
+		private bool _gameOverCalled;
 
         public LoseDialogState (MgtDialogStateManager stateManager) : base(stateManager) {}
 
@@ -25,7 +25,7 @@ namespace Renrebex.MiniGameTemplate.GameState.DialogState {
 		public override void OnEnter (BaseDialogState previousState, System.Object data) {
 			base.OnEnter(previousState, data);
 			LoseDialogController.StartProgress();
-            _closeClicked = false;
+            _gameOverCalled = false;
 		}
 
 		public override void OnExit (BaseDialogState nextState, System.Object data) {
@@ -79,9 +79,9 @@ namespace Renrebex.MiniGameTemplate.GameState.DialogState {
 
         private void GameOver()
         {
-            if (!_closeClicked)
+            if (!_gameOverCalled)
             {
-                _closeClicked = true;
+                _gameOverCalled = true;
                 Renrebex.MiniGame.DiscSlide.GameController.Instance.GameOver();
             }
 
