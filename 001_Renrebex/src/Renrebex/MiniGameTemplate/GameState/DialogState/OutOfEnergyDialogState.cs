@@ -61,7 +61,7 @@ namespace Renrebex.MiniGameTemplate.GameState.DialogState {
 
 			    case DialogAction.Confirm:
 					ChangeState(Main.Instance.DialogStateManager.PurchaseUnavailableDialogState);
-                    Main.Instance.WasDialog = true; ;
+                    Main.Instance.WasDialog = true;
                     break;
 
 				case DialogAction.WatchVideo:
@@ -69,8 +69,8 @@ namespace Renrebex.MiniGameTemplate.GameState.DialogState {
 					// closes first, and if the video isn't shown the level tree opens.
 					if (Main.Instance.O7VesselInterface.Application.IsOnline()) {
 						ChangeState();
-						bool hasWatched = Main.Instance.AdManager.ShowRewardedVideo(Ad.RewardType.HEART);
-						if (!hasWatched) {
+						bool videoShown = Main.Instance.AdManager.ShowRewardedVideo(Ad.RewardType.HEART);
+						if (!videoShown) {
 							Main.Instance.GameStateManager.FireAction(GameAction.OpenLevelTree);
 						}
 					} else {
