@@ -161,7 +161,7 @@ namespace Renrebex.MiniGameTemplate.GameState.DialogState {
 
 			DialogStateWrapper autoClearDialog = null;
 
-			bool openDialog = false;
+			bool dialogOpened = false;
 			foreach (DialogStateWrapper dialogWrapper in dialogStates) {
 				BaseDialogState dialogState = dialogWrapper.DialogState;
 				if (dialogState.CanOpen()) {
@@ -176,7 +176,7 @@ namespace Renrebex.MiniGameTemplate.GameState.DialogState {
 						if (dialogState.AutoClear()) {
 							autoClearDialog = dialogWrapper;
 						}
-						openDialog = true;
+						dialogOpened = true;
 						break;
 					}
 				}
@@ -189,7 +189,7 @@ namespace Renrebex.MiniGameTemplate.GameState.DialogState {
 				dialogStates.Remove(autoClearDialog);
 			}
 
-			return openDialog;
+			return dialogOpened;
 		}
 
 		public override bool OnBackPress() {
