@@ -32,21 +32,21 @@ namespace Renrebex.MiniGameTemplate
 
         private void UpdateProgressBar()
         {
-            float p1 = 0.0f;
-            float p2 = 0.0f;
+            float mainProgress = 0.0f;
+            float roomProgress = 0.0f;
 
             if (MainLoading)
             {
-                p1 = ( AsyncMain == null ) ? 1.0f : AsyncMain.progress;
+                mainProgress = ( AsyncMain == null ) ? 1.0f : AsyncMain.progress;
             }
 
             if (RoomLoading)
             {
-                p2 = (AsyncRoom == null) ? 1.0f : AsyncRoom.progress;
+                roomProgress = (AsyncRoom == null) ? 1.0f : AsyncRoom.progress;
             }
 
-            float p = p1 * 0.5f + p2 * 0.5f;
-            SplashScreen.SetProgress((int)(p * 100));
+            float progress = mainProgress * 0.5f + roomProgress * 0.5f;
+            SplashScreen.SetProgress((int)(progress * 100));
 
         }
 
