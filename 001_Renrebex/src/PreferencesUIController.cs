@@ -125,15 +125,15 @@ public class PreferencesUIController : UIBehaviour
     /// Positive amounts are added to the balance and announce a reward, so 1000 on a balance of 250
     /// gives 1250. Zero clears the balance, and negative amounts change nothing.
     /// </summary>
-    private void SetBalance(int balance)
+    private void SetBalance(int amount)
     {
-        if(balance > 0)
+        if(amount > 0)
         {
-            Main.Instance.CurrencyManager.Balance += balance;
+            Main.Instance.CurrencyManager.Balance += amount;
             Main.Instance.DialogStateManager.AutoOpenRewardDialog(
-                new RewardData(balance, "Balance: "));
+                new RewardData(amount, "Balance: "));
         } 
-        else if(balance == 0)
+        else if(amount == 0)
         {
             Main.Instance.CurrencyManager.Balance = 0;
         }
