@@ -21,7 +21,7 @@ namespace Renrebex.MiniGameTemplate.SceneState
         {
         }
 
-        public override void OnAction(SceneAction gameAction, object data)
+        public override void OnAction(SceneAction sceneAction, object data)
         {
             throw new System.NotImplementedException();
         }

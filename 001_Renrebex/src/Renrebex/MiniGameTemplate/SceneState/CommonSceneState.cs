@@ -30,11 +30,11 @@ namespace Renrebex.MiniGameTemplate.SceneState
             base.OnAppPause();
         }
 
-        public override void OnAction(SceneAction gameAction, object data)
+        public override void OnAction(SceneAction sceneAction, object data)
         {
             // Subclasses must override OnAction for every scene action they expect; otherwise this
             // throws with a message naming the action and the state.
-            throw new System.NotImplementedException("Unimplemented Game Action triggered: " + gameAction +
+            throw new System.NotImplementedException("Unimplemented Game Action triggered: " + sceneAction +
                                                      " on " + this);
         }
     }

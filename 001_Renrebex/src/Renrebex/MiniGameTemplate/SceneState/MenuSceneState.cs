@@ -10,9 +10,9 @@ namespace Renrebex.MiniGameTemplate.SceneState
 	{
 		public MenuSceneState(SceneStateManager sceneStateManager) : base(sceneStateManager) { }
 
-		public override void OnAction(SceneAction gameAction, object data)
+		public override void OnAction(SceneAction sceneAction, object data)
 		{
-			switch (gameAction)
+			switch (sceneAction)
 			{
 				case SceneAction.OpenMinigames:
 					{
@@ -21,7 +21,7 @@ namespace Renrebex.MiniGameTemplate.SceneState
 					}
 				default:
 					{
-						base.OnAction(gameAction, data);
+						base.OnAction(sceneAction, data);
 						break;
 					}
 			}
