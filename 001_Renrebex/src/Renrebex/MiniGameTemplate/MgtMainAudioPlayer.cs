@@ -19,18 +19,18 @@ namespace Renrebex.MiniGameTemplate
         {
             // Removing the handlers before adding them keeps a single subscription each if Init
             // runs more than once.
-            MtaGameStateManager.OnStateEnter -= OnStateEnter2;
-            MtaGameStateManager.OnStateExit -= OnStateExit2;
-            MtaGameStateManager.OnStateEnter += OnStateEnter2;
-            MtaGameStateManager.OnStateExit += OnStateExit2;
+            MtaGameStateManager.OnStateEnter -= OnGameStateEnter;
+            MtaGameStateManager.OnStateExit -= OnGameStateExit;
+            MtaGameStateManager.OnStateEnter += OnGameStateEnter;
+            MtaGameStateManager.OnStateExit += OnGameStateExit;
         }
 
-        public void OnStateEnter2(BaseGameState previousState, object data)
+        public void OnGameStateEnter(BaseGameState previousState, object data)
         {
             Main.Instance.MainAudioPlayer.StopSfxAndBackgroundSoundsOnSceneChange();
         }
 
-        public void OnStateExit2(BaseGameState nextState, object data)
+        public void OnGameStateExit(BaseGameState nextState, object data)
         {
         }
     }
