@@ -76,7 +76,7 @@ namespace Renrebex.MiniGameTemplate
         {
             Instance = this;
             UserState = new User.UserState(); // Must be run before MgtGameStateManager.MgtGameStateManager() and before UserStateManager.Create()
-            RateAppHelper = new RateAppHelper(); // Must be run before MirGameStateManager.MgtGameStateManager()
+            RateAppHelper = new RateAppHelper(); // Must be run before MgtGameStateManager.MgtGameStateManager()
             O7VesselInterface = NativeInterface.Create();
             UserStateManager = GetImplementationUserStateManager();
             
@@ -100,7 +100,7 @@ namespace Renrebex.MiniGameTemplate
             IAPManager = new IAPManager();
             DialogStateManager = new MgtDialogStateManager();
             // GameStateManager is inherited and is created here as the template's
-            // MgtGameStateManager, which the cast in ApplyProperties depends on.
+            // MgtGameStateManager.
             GameStateManager = new Renrebex.MiniGameTemplate.GameState.MgtGameStateManager();
             SceneStateManager = new SceneStateManager();
 
@@ -133,7 +133,7 @@ namespace Renrebex.MiniGameTemplate
 
             // MgtMainAudioPlayer.Init subscribes to this manager's state events, so the assignment
             // has to happen before MainAudioPlayer.Init in InitObjects.
-            MainAudioPlayer.MtaGameStateManager = (MgtGameStateManager) GameStateManager;
+            MainAudioPlayer.MtaGameStateManager = GameStateManager;
 
             MiniGameStateManager.DialogStateManager = DialogStateManager;
 
