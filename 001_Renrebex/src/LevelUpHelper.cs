@@ -30,7 +30,6 @@ public class LevelUpHelper
 
     public LevelUpData PrepareUserLevel(int oldLevel, int newLevel, bool isPreview)
     {
-        LevelUpData data = new LevelUpData(newLevel, isPreview);
-        return data;
+        return new LevelUpData(newLevel, isPreview);
     }
 }

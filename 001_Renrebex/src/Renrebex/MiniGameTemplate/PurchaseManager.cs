@@ -43,9 +43,7 @@ namespace Renrebex.MiniGameTemplate
 
         private void EnqueueRewardBubble(string iconUrl, int amount)
         {
-            RewardData data = new RewardData(amount, string.Empty);
-
-            DialogStateManager.AutoOpenRewardDialog(data);
+            DialogStateManager.AutoOpenRewardDialog(new RewardData(amount, string.Empty));
         }
     }
 }
