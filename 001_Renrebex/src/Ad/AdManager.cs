@@ -80,7 +80,7 @@ namespace Ad {
 			AdInterestBasedTrackingDisabled = UserPrefs.GetBool(AdInterestBasedTrackingDisabledKey);
 			// Setting 160 also derives BannerHeight as a fraction of the screen; on a
 			// 1920-pixel-tall screen that is 160 / 1920 ≈ 0.083.
-			BannerHeightInPx = 160;
+			BannerHeightInPx = Constants.AdBannerHeight;
 		}
 
 		public bool AdsEnabled {
