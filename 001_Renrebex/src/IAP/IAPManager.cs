@@ -46,11 +46,11 @@ namespace IAP {
 		}
 
 		public string GetRemoveAdsPrice() {
-			var realPrice = GetProduct(RemoveAdsProductId);
+			var product = GetProduct(RemoveAdsProductId);
 
 			// Falls back to the fixed text "$2.99" until the store supplies a localised price for
 			// the product.
-			return realPrice != null ? realPrice.localisedPrice : "$2.99";
+			return product != null ? product.localisedPrice : "$2.99";
 		}
 
 		public void BuyRemoveAds() {
