@@ -16,7 +16,7 @@ namespace Renrebex.UI.Tween {
 		
 		public override void StartAnimation(Type type) {
 			if (Material == null) {
-				Material = UnityEngine.Object.Instantiate(Image.material) as Material;
+				Material = UnityEngine.Object.Instantiate(Image.material);
 				Image.material = Material;
 				InitialColor = Material.color;
 			}
